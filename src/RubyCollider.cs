@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component. It holds no data or behavior.
+/// </summary>
+public class RubyCollider : MonoBehaviour {
+
+}
