@@ -1,8 +1,5 @@
 using UnityEngine;
 using TheNextFlow.UnityPlugins;
-using com.adjust;
-using com.ootii.Messages;
-using com.ralvetro.services.GameServices;
 using com.ralvetro.services.Analytics;
 
 public class Permission : MonoBehaviour {

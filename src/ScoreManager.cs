@@ -5,7 +5,7 @@ using UnityEngine.UI;
 
 using System.Linq.Expressions;
 
-using Notification;
+using static Notification;
 
 /// <summary>
 /// Tracks the current run's score, shows progress toward the active mode's best, and stores

@@ -1,13 +1,10 @@
 using System.Collections;
-using com.ootii.Messages;
 using System;
-using Notification;
+using static Notification;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using TheNextFlow.UnityPlugins;
-using com.ralvetro.services.IAP;
-using UnityEngine.Purchasing;
 
 
 

@@ -6,13 +6,12 @@ using UnityEngine.SocialPlatforms;
 
 using Facebook.Unity;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 
 using System.Linq.Expressions;
 
 using Services.API;
 
-using Notification;
+using static Notification;
 
 /// <summary>
 /// Handles sign-in to the Google Play Games platform, achievements, leaderboards, the Facebook SDK,

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.CrossPlatformInput;
 
 /// <summary>
 /// With ExecuteInEditMode, enabling or disabling in the editor also runs these resets.
