@@ -1,0 +1,117 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using static Build;
+
+/// <summary>
+/// Registers the seven scenes with the engine stand-in, loads scene 0 and runs its first frame (so
+/// its Start methods have run, as before the first touch on a device). Each builder lists what
+/// its scene file would hold; the blank filler then gives every field left unset a placeholder.
+/// </summary>
+public static class Boot
+{
+    public static void Start()
+    {
+        Register(0, "GamePlay", GameScene.Build);
+        Register(1, "Stat", () =>
+        {
+            Common();
+            Add<StatPage>("StatPage");
+            Add<StatModePage>("StatModePage");
+        });
+        Register(2, "Language", Common);
+        Register(3, "MoreGames", () =>
+        {
+            Common();
+            GameObject item = Go("MoreGameItem", Go("Prefabs", null, false).transform);
+            item.AddComponent<Image>();
+            item.AddComponent<Button>();
+            item.AddComponent<MoreGameUiItem>();
+            Set(Go("MoreGamesUi").AddComponent<MoreGamesUi>(), "itemPrefab", item);
+        });
+        Register(4, "Shop", () =>
+        {
+            Common();
+            Tagged("UICharacterCanvas").AddComponent<Canvas>();
+            Tagged("Balance").AddComponent<Text>();
+            Tagged("BallLockInfo");
+            Tagged("CharacterLockInfo");
+            Add<Animator>("Holder", Tagged("StarInfo").transform);
+            Add<Button>("RemoveAd");
+            Add<CharacterRotation>("CharacterRotation");
+        });
+        Register(5, "GameMode", () =>
+        {
+            Common();
+            ModeSelect select = Add<ModeSelect>("ModeSelect");
+            select.selectionSpriteList = new GameObject[9];
+            for (int i = 0; i < 9; i++)
+            {
+                select.selectionSpriteList[i] = Go(GameModeManager.gameModeList[i] + "Selected", select.transform);
+            }
+            select.scrollTime = 0.5f;
+        });
+        Register(6, "FortuneWheel", () =>
+        {
+            Common();
+            IncentiveWheelPage page = Add<IncentiveWheelPage>("IncentiveWheelPage");
+            page.celebration = Go("celebration", page.transform, false);
+        });
+        EngineHost.LoadScene(0);
+        EngineHost.Frame();
+    }
+
+    /// <summary>
+    /// Registers a builder followed by the blank filler over every object it made.
+    /// </summary>
+    static void Register(int index, string name, Action build)
+    {
+        EngineHost.RegisterScene(index, name, () =>
+        {
+            HashSet<object> before = new HashSet<object>(EngineHost.AllObjects, ReferenceEqualityComparer.Instance);
+            build();
+            List<GameObject> made = new List<GameObject>();
+            foreach (GameObject g in EngineHost.AllObjects)
+            {
+                if (!before.Contains(g))
+                {
+                    made.Add(g);
+                }
+            }
+            Fill(made);
+        });
+    }
+
+    /// <summary>
+    /// What every scene holds: texts, sounds, the Back key and the popup, whose parts live under
+    /// its canvas so that they show only while it is open.
+    /// </summary>
+    public static void Common()
+    {
+        Add<Localize>("Localize");
+        Add<SoundManager>("SoundManager");
+        Add<Navigation>("Navigation");
+        Notification popup = Add<Notification>("Notification");
+        Transform canvas = Go("canvas", popup.transform, false).transform;
+        popup.canvas = canvas.gameObject;
+        popup.buttons = new GameObject[4];
+        popup.buttonTexts = new Text[4];
+        for (int i = 0; i < 4; i++)
+        {
+            popup.buttons[i] = Go("button" + i, canvas);
+            popup.buttonTexts[i] = Add<Text>("buttonText" + i, popup.buttons[i].transform);
+        }
+        // The revival offer counts down on its icon and closes itself when time runs out.
+        popup.UIRevivalImage = Go("UIRevivalImage", canvas);
+        popup.UIRevivalImage.AddComponent<Revival>();
+        Fill(popup, canvas);
+    }
+
+    static GameObject Tagged(string tag)
+    {
+        GameObject g = Go(tag);
+        g.tag = tag;
+        return g;
+    }
+}

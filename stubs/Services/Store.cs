@@ -1,0 +1,159 @@
+// Stand-in for the Soomla store SDK (Soomla.Store): catalogue, inventory and restore, with
+// balances kept in PlayerPrefs. Goods priced in a virtual currency are bought from its balance;
+// goods sold for money are never paid here (only a test's MarkPaid gives one).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Soomla.Store
+{
+    public interface IStoreAssets
+    {
+        VirtualCurrency[] GetCurrencies();
+        VirtualGood[] GetGoods();
+    }
+
+    public abstract class VirtualItem
+    {
+        public string Name, Description, ItemId;
+
+        protected VirtualItem(string name, string description, string itemId)
+        {
+            Name = name;
+            Description = description;
+            ItemId = itemId;
+        }
+    }
+
+    public class VirtualCurrency : VirtualItem
+    {
+        public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
+    }
+
+    public abstract class VirtualGood : VirtualItem
+    {
+        public PurchaseType PurchaseType;
+
+        protected VirtualGood(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId)
+        {
+            PurchaseType = purchaseType;
+        }
+    }
+
+    public class LifetimeVG : VirtualGood
+    {
+        public LifetimeVG(string name, string description, string itemId, PurchaseType purchaseType) : base(name, description, itemId, purchaseType) { }
+    }
+
+    public abstract class PurchaseType { }
+
+    public class PurchaseWithVirtualItem : PurchaseType
+    {
+        public string TargetItemId;
+        public int Amount;
+
+        public PurchaseWithVirtualItem(string targetItemId, int amount)
+        {
+            TargetItemId = targetItemId;
+            Amount = amount;
+        }
+    }
+
+    public class PurchaseWithMarket : PurchaseType
+    {
+        public string ProductId;
+        public double Price;
+
+        public PurchaseWithMarket(string productId, double price)
+        {
+            ProductId = productId;
+            Price = price;
+        }
+    }
+
+    public class VirtualItemNotFoundException : Exception
+    {
+        public VirtualItemNotFoundException(string id) : base("no item " + id) { }
+    }
+
+    public class InsufficientFundsException : Exception
+    {
+        public InsufficientFundsException(string id) : base("not enough " + id) { }
+    }
+
+    public static class SoomlaStore
+    {
+        public static bool Initialized;
+        internal static Dictionary<string, VirtualGood> goods = new Dictionary<string, VirtualGood>();
+
+        public static void Initialize(IStoreAssets assets)
+        {
+            foreach (VirtualGood good in assets.GetGoods())
+                goods[good.ItemId] = good;
+            Initialized = true;
+            Console.WriteLine("[Store] initialized with " + goods.Count + " goods");
+        }
+
+        /// <summary>Nothing was ever paid, so nothing is restored; the restore still succeeds.</summary>
+        public static void RestoreTransactions()
+        {
+            StoreEvents.RaiseRestore();
+        }
+    }
+
+    public static class StoreEvents
+    {
+        public static event Action OnRestoreTransactionsStarted;
+        public static event Action<bool> OnRestoreTransactionsFinished;
+
+        internal static void RaiseRestore()
+        {
+            if (OnRestoreTransactionsStarted != null) OnRestoreTransactionsStarted();
+            Console.WriteLine("[Store] restore transactions: nothing paid to restore");
+            if (OnRestoreTransactionsFinished != null) OnRestoreTransactionsFinished(true);
+        }
+    }
+
+    public static class StoreInventory
+    {
+        public static int GetItemBalance(string id)
+        {
+            return PlayerPrefs.GetInt("store_balance_" + id, 0);
+        }
+
+        public static void GiveItem(string id, int amount)
+        {
+            PlayerPrefs.SetInt("store_balance_" + id, GetItemBalance(id) + amount);
+        }
+
+        public static void TakeItem(string id, int amount)
+        {
+            GiveItem(id, -amount);
+        }
+
+        public static void BuyItem(string id)
+        {
+            VirtualGood good;
+            if (!SoomlaStore.goods.TryGetValue(id, out good))
+                throw new VirtualItemNotFoundException(id);
+            PurchaseWithVirtualItem price = good.PurchaseType as PurchaseWithVirtualItem;
+            if (price == null)
+            {
+                Console.WriteLine("[Store] " + id + ": purchase not paid");
+                return;
+            }
+            if (GetItemBalance(price.TargetItemId) < price.Amount)
+                throw new InsufficientFundsException(price.TargetItemId);
+            TakeItem(price.TargetItemId, price.Amount);
+            GiveItem(id, 1);
+            Console.WriteLine("[Store] bought " + id + " for " + price.Amount + " " + price.TargetItemId);
+        }
+
+        /// <summary>Test-only: gives a good sold for money as if it had been paid.</summary>
+        public static void MarkPaid(string id)
+        {
+            GiveItem(id, 1);
+            Console.WriteLine("[Store] " + id + ": marked paid");
+        }
+    }
+}
