@@ -61,13 +61,13 @@ public static class Actions
     public static IEnumerator Zoom(Transform target, Vector3 localScale, float duration, Action<bool> done)
     {
         Vector3 from = target.localScale;
-        return Ease(duration, f => target.localScale = Vector3.Lerp(from, localScale, f), done);
+        return Ease(duration, f => target.localScale = f < 1f ? Vector3.Lerp(from, localScale, f) : localScale, done);
     }
 
     public static IEnumerator Move(Transform target, Vector3 localPosition, float duration, Action<bool> done)
     {
         Vector3 from = target.localPosition;
-        return Ease(duration, f => target.localPosition = Vector3.Lerp(from, localPosition, f), done);
+        return Ease(duration, f => target.localPosition = f < 1f ? Vector3.Lerp(from, localPosition, f) : localPosition, done);
     }
 
     public static IEnumerator Fade(GameObject target, float alpha, float duration, Action<bool> done)
@@ -77,7 +77,7 @@ public static class Actions
         float from = graphic != null ? graphic.color.a : sprite != null ? sprite.color.a : 0f;
         return Ease(duration, f =>
         {
-            float a = Mathf.Clamp01(Mathf.Lerp(from, alpha, f));
+            float a = Mathf.Clamp01(f < 1f ? Mathf.Lerp(from, alpha, f) : alpha);
             if (graphic != null)
             {
                 Color color = graphic.color;
@@ -95,7 +95,7 @@ public static class Actions
 
     /// <summary>
     /// Calls step once a frame with the eased fraction of the duration gone (ease-out), then with
-    /// exactly 1, then done(true) if given.
+    /// exactly 1 (where the steps set the target itself, not a Lerp of it), then done(true).
     /// </summary>
     public static IEnumerator Ease(float duration, Action<float> step, Action<bool> done)
     {

@@ -32,7 +32,8 @@ public static class TransformService
     public static void Rotate(Transform transform, Quaternion localRotation, float duration, Action<bool> done)
     {
         Quaternion from = transform.localRotation;
-        Run(Actions.Ease(duration, f => transform.localRotation = Quaternion.Slerp(from, localRotation, f), done));
+        Run(Actions.Ease(duration,
+            f => transform.localRotation = f < 1f ? Quaternion.Slerp(from, localRotation, f) : localRotation, done));
     }
 
     public static void Zoom(Transform transform, Vector3 localScale, float duration)

@@ -4,10 +4,10 @@ using static Build;
 
 /// <summary>
 /// Scene 0, gameplay with the menu, built in the order its objects must wake. Geometry: a step's
-/// node (where the ball's centre lands) is 0.3 above the step, whose body is a 1 x 0.2 x 1 box on
-/// the stair layer sliding along its local z; a box holds four steps one unit apart along its local
-/// +x, each dy lower; the first step's node of every layout sits where PurchaseManager puts the
-/// balls.
+/// node (where the ball's centre lands) is 0.3 above the step, whose body (a 1 x 0.2 x 1 collider on
+/// the stair layer, and its mesh) slides along the step's local z; a box holds four steps one unit
+/// apart along its local +x, each dy lower; the first step's node of every layout sits where
+/// PurchaseManager puts the balls.
 /// </summary>
 public static class GameScene
 {
@@ -20,7 +20,8 @@ public static class GameScene
         Transform prefabs = Go("Prefabs", null, false).transform;
 
         // Persistent objects: each keeps the first copy alive across loads; a rebuilt duplicate
-        // destroys itself.
+        // destroys itself. AdExpert (its ad counters, the reward handler of scene 6) and
+        // SceneReporter (a report on each load) ride on the persistent GameServices object.
         Add<GameModeManager>("GameModeManager");
         GameObject services = Go("GameServices");
         services.AddComponent<GameServices>();
@@ -42,11 +43,14 @@ public static class GameScene
         IncentiveService incentive = Add<IncentiveService>("IncentiveService");
         incentive.celebration = Go("celebration", incentive.transform, false);
         Add<AdServer>("AdServer");
-        Add<NewUpdateInfo>("NewUpdateInfo");
+        NewUpdateInfo update = Add<NewUpdateInfo>("NewUpdateInfo");
+        update.UpdateInfo = Go("UpdateInfo", update.transform);
+        update.UpdatePanel = Go("UpdatePanel", update.UpdateInfo.transform);
+        update.UpdatePanel.AddComponent<Text>().text = "What's new in this version";
         Add<Stat>("Stat");
         Scores();
         Add<ObjectPool>("ObjectPool");
-        EffectManager effects = Add<EffectManager>("EffectManager");
+        Add<EffectManager>("EffectManager");
         BonusScoreHandler bonus = Add<BonusScoreHandler>("BonusScoreHandler");
         bonus.bonusScorePrefab = Go("BonusScore", prefabs);
         Add<Image>("Image", bonus.bonusScorePrefab.transform);
@@ -135,7 +139,9 @@ public static class GameScene
         menu.menu = Go("menu", t);
         menu.play = Go("play", menu.menu.transform);
         menu.tutorial = Go("tutorial", t, false);
+        // The hand says when to tap, so that show tells it.
         menu.tutorialHand = Go("tutorialHand", t, false);
+        menu.tutorialHand.AddComponent<Text>().text = "tap now";
         menu.hsHolder = Go("hsHolder", t, false);
         menu.hsParticle = Add<CelebrationParticleSystem>("hsParticle", t, false);
         menu.RubyInfo = Go("RubyInfo", t);
@@ -147,7 +153,11 @@ public static class GameScene
 
     /// <summary>
     /// The camera and its nine targets (one per mode) under the follow point that GamePlay carries
-    /// to each stair with the stair's rotation. The camera starts at the saved mode's target.
+    /// to each stair with the stair's rotation. Each view puts the path ahead past the screen edge
+    /// where StairManager stops spawning boxes: below for the descending modes (seen from the side
+    /// and above), above for reverse (seen from below), below for flat (seen from straight above
+    /// the stair, tilted ahead, as its zigzag turns the follow point both ways). The camera starts
+    /// at the saved mode's target, as flat never turns it.
     /// </summary>
     static void NewCamera(string[] modes)
     {
@@ -164,8 +174,8 @@ public static class GameScene
             }
             else if (modes[m] == GameModeManager.FLAT)
             {
-                targets[m].localPosition = new Vector3(0, 10, 0);
-                targets[m].localRotation = Quaternion.LookRotation(new Vector3(1, -3, 1), new Vector3(-1, 0, -1));
+                targets[m].localPosition = new Vector3(0, 12, 0);
+                targets[m].localRotation = Quaternion.LookRotation(new Vector3(1, -2.45f, 1), new Vector3(-1, 0, -1));
             }
             else
             {
@@ -285,9 +295,10 @@ public static class GameScene
         mesh.transform.localScale = new Vector3(1, 0.2f, 1);
         stair.meshFilter = BoxMesh(mesh);
         stair.meshRenderer = mesh.AddComponent<MeshRenderer>();
-        // The gem floats where the ball's centre lands.
+        // The gem floats where the ball's centre lands; narrow enough that the side balls of the
+        // multiple mode pass it by.
         stair.ruby = Go("Ruby", body, false, new Vector3(0, 0.3f, 0)).AddComponent<Ruby>();
-        Trigger<RubyCollider>("RubyCollider", stair.ruby.transform, Vector3.zero, Vector3.one * 0.3f);
+        Trigger<RubyCollider>("RubyCollider", stair.ruby.transform, Vector3.zero, Vector3.one * 0.2f);
 
         if (mode == GameModeManager.SLASH)
         {

@@ -106,8 +106,7 @@ namespace UnityEngine
         {
             get
             {
-                Vector3 scale = Vector3.one;
-                for (Transform t = transform; t != null; t = t.parent) { scale = Vector3.Scale(scale, t.localScale); }
+                Vector3 scale = transform.lossyScale;
                 return new Bounds(transform.position, new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), 0));
             }
         }
