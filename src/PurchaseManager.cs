@@ -270,12 +270,13 @@ public class PurchaseManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// The PlayerPrefs flag reads 0 when the key is missing, so this sets the saved look to the
-    /// free character only on first launch and never overwrites a later choice.
+    /// The PlayerPrefs flag reads 0 when the key is missing, so this gives the free character and
+    /// makes it the saved look only on first launch, never overwriting a later choice.
     /// </summary>
     private void GiveFreeCharacter(string name) {  // This function check if a new player come, then give free character to him
         string key_to_is_already_unlocked_this_character = "is_already_unlocked_this_character_" + name;
         if (PlayerPrefs.GetInt(key_to_is_already_unlocked_this_character) == 0) {
+            IStore.Give(name, 1);
             SaveLastPlayerName(name);
             PlayerPrefs.SetInt(key_to_is_already_unlocked_this_character, 1);
         }

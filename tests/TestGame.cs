@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using com.ralvetro.services.AdManager;
 using Facebook.Unity;
 using GooglePlayGames;
@@ -100,7 +99,7 @@ public static class TestGame
 
     static void ResetStatics()
     {
-        foreach (FieldInfo field in typeof(GlobalData).GetFields())
+        foreach (System.Reflection.FieldInfo field in typeof(GlobalData).GetFields())
         {
             field.SetValue(null, false);
         }
@@ -122,10 +121,5 @@ public static class TestGame
         FB.answer = "success";
         com.ralvetro.unitynative.Permission.Granted.Clear();
         UnityEngine.Analytics.Analytics.Events.Clear();
-        // Handlers of the destroyed scenes' Permission objects stay on these static events.
-        foreach (string name in new[] { "OnPermissionGranted", "OnPermissionDenied", "OnPermissionDeniedForever" })
-        {
-            typeof(NativeActivity).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        }
     }
 }
