@@ -3,8 +3,9 @@ using Soomla.Store;
 
 /// <summary>
 /// Persistent store helper. It starts the store with the game's catalogue when it first wakes
-/// (nothing else does, and IStore answers 0 and "not purchased" until then) and shows a restore of
-/// purchases: the progress bar while it runs, then a success or error popup.
+/// (nothing else does, and IStore answers 0 and "not purchased" until then), keeps the balance
+/// labels in step and shows a restore of purchases: the progress bar while it runs, then a
+/// success or error popup.
 /// </summary>
 public class IStoreEvents : MonoBehaviour, IStoreAssets
 {
@@ -31,6 +32,7 @@ public class IStoreEvents : MonoBehaviour, IStoreAssets
             {
                 SoomlaStore.Initialize(this);
             }
+            StoreEvents.OnBalanceChanged += OnBalanceChanged;
         }
         else
         {
@@ -66,6 +68,14 @@ public class IStoreEvents : MonoBehaviour, IStoreAssets
         StoreEvents.OnRestoreTransactionsStarted += OnRestoreTransactionsStarted;
         StoreEvents.OnRestoreTransactionsFinished -= OnRestoreTransactionsFinished;
         StoreEvents.OnRestoreTransactionsFinished += OnRestoreTransactionsFinished;
+    }
+
+    /// <summary>
+    /// Keeps the balance labels of the menu and the shop in step with every change.
+    /// </summary>
+    void OnBalanceChanged(string itemId, int balance)
+    {
+        PurchaseManager.Insatnce.UpdateBalance();
     }
 
     void OnRestoreTransactionsStarted()

@@ -25,7 +25,6 @@ public class IncentiveService : MonoBehaviour
     public void DoCelebration()
     {
         IStore.Give("vc", INCENTIVE_RUBIES);
-        PurchaseManager.Insatnce.UpdateBalance();
         SoundManager.Instance.PlaySound(SoundManager.Instance.celebrate);
         celebration.SetActive(true);
     }

@@ -444,7 +444,7 @@ public class PurchaseManager : MonoBehaviour {
         while (!isUnlocked) {
             // Draws from 0 to Length-1 without repeats; the loop ends only when an unowned
             // non-zero item is drawn, so callers should first check IsCharactersAvailable.
-            int index = GameBehaviour.UniqueRandomNumber(targetList.Length - 1, randomCharacterUniquelist);
+            int index = GameBehaviour.UniqueRandomNumber(targetList.Length, randomCharacterUniquelist);
             GameObject target = targetList[index];
             if (!IStore.IsPurchased(target.gameObject.name) && index != 0) {
                 IStore.Buy(target.gameObject.name);

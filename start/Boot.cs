@@ -16,14 +16,12 @@ public static class Boot
         Register(0, "GamePlay", GameScene.Build);
         Register(1, "Stat", () =>
         {
-            Common();
             Add<StatPage>("StatPage");
             Add<StatModePage>("StatModePage");
         });
-        Register(2, "Language", Common);
+        Register(2, "Language", () => { });
         Register(3, "MoreGames", () =>
         {
-            Common();
             GameObject item = Go("MoreGameItem", Go("Prefabs", null, false).transform);
             item.AddComponent<Image>();
             item.AddComponent<Button>();
@@ -32,7 +30,6 @@ public static class Boot
         });
         Register(4, "Shop", () =>
         {
-            Common();
             Tagged("UICharacterCanvas").AddComponent<Canvas>();
             Tagged("Balance").AddComponent<Text>();
             Tagged("BallLockInfo");
@@ -43,18 +40,18 @@ public static class Boot
         });
         Register(5, "GameMode", () =>
         {
-            Common();
             ModeSelect select = Add<ModeSelect>("ModeSelect");
+            // The menu's own order, which differs from the stair layouts' at 3 to 5.
+            string[] order = { "classic", "reverse", "flat", "vanish", "slash", "one_chance", "flip", "spike", "multiple" };
             select.selectionSpriteList = new GameObject[9];
             for (int i = 0; i < 9; i++)
             {
-                select.selectionSpriteList[i] = Go(GameModeManager.gameModeList[i] + "Selected", select.transform);
+                select.selectionSpriteList[i] = Go(order[i] + "Selected", select.transform);
             }
             select.scrollTime = 0.5f;
         });
         Register(6, "FortuneWheel", () =>
         {
-            Common();
             IncentiveWheelPage page = Add<IncentiveWheelPage>("IncentiveWheelPage");
             page.celebration = Go("celebration", page.transform, false);
         });
@@ -84,15 +81,16 @@ public static class Boot
     }
 
     /// <summary>
-    /// What every scene holds: texts, sounds, the Back key and the popup, whose parts live under
-    /// its canvas so that they show only while it is open.
+    /// What serves every scene, kept across loads under scene 0's persistent GameServices object:
+    /// texts, sounds, the Back key and the popup (a popup opened at a game over stays up through
+    /// the reload), whose parts live under its canvas so that they show only while it is open.
     /// </summary>
-    public static void Common()
+    public static void Common(Transform parent)
     {
-        Add<Localize>("Localize");
-        Add<SoundManager>("SoundManager");
-        Add<Navigation>("Navigation");
-        Notification popup = Add<Notification>("Notification");
+        Add<Localize>("Localize", parent);
+        Add<SoundManager>("SoundManager", parent);
+        Add<Navigation>("Navigation", parent);
+        Notification popup = Add<Notification>("Notification", parent);
         Transform canvas = Go("canvas", popup.transform, false).transform;
         popup.canvas = canvas.gameObject;
         popup.buttons = new GameObject[4];

@@ -20,13 +20,15 @@ public static class GameScene
         Transform prefabs = Go("Prefabs", null, false).transform;
 
         // Persistent objects: each keeps the first copy alive across loads; a rebuilt duplicate
-        // destroys itself. AdExpert (its ad counters, the reward handler of scene 6) and
-        // SceneReporter (a report on each load) ride on the persistent GameServices object.
+        // destroys itself. AdExpert (its ad counters, the reward handler of scene 6),
+        // SceneReporter (a report on each load) and what serves every scene ride on the
+        // persistent GameServices object.
         Add<GameModeManager>("GameModeManager");
         GameObject services = Go("GameServices");
         services.AddComponent<GameServices>();
         services.AddComponent<AdExpert>();
         services.AddComponent<SceneReporter>();
+        Boot.Common(services.transform);
         Add<NativeActivity>("NativeActivity");
         PurchaseManager purchase = Add<PurchaseManager>("PurchaseManager");
         Transform looks = Go("Looks", purchase.transform, false).transform;
@@ -35,7 +37,6 @@ public static class GameScene
         Add<IStoreEvents>("IStoreEvents");
 
         // Services and UI singletons.
-        Boot.Common();
         Add<Settings>("Settings");
         Add<SocialService>("SocialService");
         Add<Permission>("Permission");

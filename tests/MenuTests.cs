@@ -144,7 +144,7 @@ public class MenuTests
         Assert.Contains("popup SUCCESS: Success | Your purchases have been restored.", TestGame.Shown());
     }
 
-    [Fact(Skip = "lead: nothing calls PurchaseManager.UpdateBalance after a purchase, so the shop's Balance label keeps the old figure")]
+    [Fact]
     public void ShopBalanceLabelFollowsAPurchase()
     {
         StartSeen(() => PlayerPrefs.SetInt("store_balance_vc", 150));
@@ -169,7 +169,7 @@ public class MenuTests
         Assert.Equal(0, IStore.GetBalance("vc"));
     }
 
-    [Fact(Skip = "lead: PurchaseManager.cs:447 draws UniqueRandomNumber(Length - 1), which excludes its max: the last look of a list is never given, and with the others owned the draw loops forever")]
+    [Fact]
     public void RandomLookReachesTheLastUnownedLook()
     {
         StartSeen(() => StoreInventory.GiveItem("char2", 1));

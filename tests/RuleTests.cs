@@ -353,10 +353,8 @@ static class Flow
     /// </summary>
     public static void Open(string scene)
     {
-        Navigation before = Navigation.Instance;
         TestGame.Run("press Navigation LoadLevel " + scene);
-        Assert.True(TestGame.WaitFor(() => !ReferenceEquals(Navigation.Instance, before)));
-        Assert.Equal(scene, SceneManager.GetActiveScene().name);
+        Assert.True(TestGame.WaitFor(() => SceneManager.GetActiveScene().name == scene));
         TestGame.Run("wait 0.2");
     }
 

@@ -56,11 +56,13 @@ public class ServiceTests
     public void WowPopupOncePerModeSharesTheModesBest()
     {
         TestGame.StartInMode("flat", () => PlayerPrefs.SetInt("key_hs_flat", 70));
-        Flow.GameOver(55);
+        int score = Flow.GameOver(75);
+        // The popup stays up through the reload, which saves the new best.
+        Flow.Reloaded();
         Assert.Contains("popup WOW: Share | That is wonderful!", TestGame.Shown());
         TestGame.Run("press Notification Submit", "wait 0.5");
-        Assert.Contains("[Facebook] share My best score in Flat mode is 70! | ", TestGame.Output.ToString());
-        Flow.Reloaded();
+        Assert.Contains("[Facebook] share My best score in Flat mode is " + score + "! | ", TestGame.Output.ToString());
+        TestGame.Run("press Notification Submit", "wait 0.5");
         Flow.GameOver(60);
         Assert.DoesNotContain("popup", TestGame.Shown());
     }

@@ -105,6 +105,13 @@ namespace Soomla.Store
     {
         public static event Action OnRestoreTransactionsStarted;
         public static event Action<bool> OnRestoreTransactionsFinished;
+        /// <summary>An item's balance changed: its id and the new balance.</summary>
+        public static event Action<string, int> OnBalanceChanged;
+
+        internal static void RaiseBalanceChanged(string id, int balance)
+        {
+            if (OnBalanceChanged != null) OnBalanceChanged(id, balance);
+        }
 
         internal static void RaiseRestore()
         {
@@ -124,6 +131,7 @@ namespace Soomla.Store
         public static void GiveItem(string id, int amount)
         {
             PlayerPrefs.SetInt("store_balance_" + id, GetItemBalance(id) + amount);
+            StoreEvents.RaiseBalanceChanged(id, GetItemBalance(id));
         }
 
         public static void TakeItem(string id, int amount)
