@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// One house ad in the more-games panel: keeps the ad's picture and link; its button opens the link.
+/// One house ad in the more-games panel: keeps the ad's picture and its link.
 /// </summary>
 public class MoreGameUiItem : MonoBehaviour
 {
@@ -12,13 +12,5 @@ public class MoreGameUiItem : MonoBehaviour
     {
         this.texture = texture;
         this.url = url;
-    }
-
-    /// <summary>
-    /// Called by the item's button.
-    /// </summary>
-    public void Open()
-    {
-        Application.OpenURL(url);
     }
 }

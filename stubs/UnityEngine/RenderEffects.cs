@@ -34,7 +34,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool mute;
-        public float volume = 1f;
 
         /// <summary>Set by Play and cleared by Stop; there is no sound to end.</summary>
         public bool isPlaying { get; private set; }

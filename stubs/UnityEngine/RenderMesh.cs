@@ -60,10 +60,8 @@ namespace UnityEngine
 
         public void SetFloat(string name, float value) { floats[name] = value; }
         public void SetInt(string name, int value) { floats[name] = value; }
-        public float GetFloat(string name) { float v; floats.TryGetValue(name, out v); return v; }
         public void EnableKeyword(string keyword) { keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 
     public class Renderer : Behaviour

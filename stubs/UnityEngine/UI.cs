@@ -72,7 +72,6 @@ namespace UnityEngine.UI
 
         public RectTransform content;
         public MovementType movementType = MovementType.Elastic;
-        public bool horizontal = true;
         public bool vertical = true;
         /// <summary>Kept only: nothing is laid out, so the content does not move.</summary>
         public float verticalNormalizedPosition;
