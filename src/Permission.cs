@@ -21,13 +21,6 @@ public class Permission : MonoBehaviour {
         NativeActivity.OnPermissionDeniedForever += OnPermissionDeniedForever;
     }
 
-    // Scene 0 is rebuilt on every reload, so each copy lets go of the static events when it goes.
-    void OnDestroy () {
-        NativeActivity.OnPermissionGranted -= OnPermissionGranted;
-        NativeActivity.OnPermissionDenied -= OnPermissionDenied;
-        NativeActivity.OnPermissionDeniedForever -= OnPermissionDeniedForever;
-    }
-
     public void OpenPermissionPopup () {
         // Without storage permission the dialog offers to ask for it or to share straight away.
         if (!NativeActivity.IsPermitted (AndroidPermission.WRITE_EXTERNAL_STORAGE))

@@ -21,14 +21,16 @@ public static class GameScene
 
         // Persistent objects: each keeps the first copy alive across loads; a rebuilt duplicate
         // destroys itself. AdExpert (its ad counters, the reward handler of scene 6),
-        // SceneReporter (a report on each load) and what serves every scene ride on the
-        // persistent GameServices object.
+        // SceneReporter (a report on each load), Permission (its handlers of the static permission
+        // events attach once) and what serves every scene ride on the persistent GameServices
+        // object.
         Add<GameModeManager>("GameModeManager");
         GameObject services = Go("GameServices");
         services.AddComponent<GameServices>();
         services.AddComponent<AdExpert>();
         services.AddComponent<SceneReporter>();
         Boot.Common(services.transform);
+        Add<Permission>("Permission", services.transform);
         Add<NativeActivity>("NativeActivity");
         PurchaseManager purchase = Add<PurchaseManager>("PurchaseManager");
         Transform looks = Go("Looks", purchase.transform, false).transform;
@@ -39,7 +41,6 @@ public static class GameScene
         // Services and UI singletons.
         Add<Settings>("Settings");
         Add<SocialService>("SocialService");
-        Add<Permission>("Permission");
         Add<FBActionHandler>("FBActionHandler");
         IncentiveService incentive = Add<IncentiveService>("IncentiveService");
         incentive.celebration = Go("celebration", incentive.transform, false);
