@@ -170,6 +170,11 @@ public static class Commands
                 {
                     fits = Convert(words[3 + i], parameters[i].ParameterType, out values[i]);
                 }
+                else if (parameters[i].ParameterType == typeof(Action<bool>))
+                {
+                    // A callback (Settings.ToggleSettings takes one) gets one that does nothing.
+                    values[i] = (Action<bool>)(done => { });
+                }
                 else
                 {
                     fits = parameters[i].HasDefaultValue;
