@@ -144,6 +144,7 @@ public class StairManager : MonoBehaviour
             lastActiveStair.node.nextNode.stair.Body.SetActive(true);
             lastActiveStair = lastActiveStair.node.nextNode.stair;
             lastActiveStair.isToMove = true;
+            Stair.CheckQuickSpawn();
             lastActiveStair.SetPosition();
 
             if (GameModeManager.GAME_MODE == "slash")
