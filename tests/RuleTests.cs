@@ -243,6 +243,9 @@ public class RuleTests
         TestGame.Run("press IStore Buy " + item, "wait 0.5");
         Assert.False(IStore.IsPurchased(item));
         Assert.Contains(answer, TestGame.Output.ToString() + TestGame.Shown());
+        // Giving a good sold for money does not pay it either.
+        TestGame.Run("press IStore Give .removead 1", "press IStore BuyWithVC .removead 0");
+        Assert.False(IStore.IsPurchased(".removead"));
     }
 }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Soomla store SDK (Soomla.Store): catalogue, inventory and restore, with
 // balances kept in PlayerPrefs. Goods priced in a virtual currency are bought from its balance;
-// goods sold for money are never paid here (only a test's MarkPaid gives one).
+// goods sold for money are never paid nor given here (only a test's MarkPaid gives one).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -128,9 +128,26 @@ namespace Soomla.Store
             return PlayerPrefs.GetInt("store_balance_" + id, 0);
         }
 
+        /// <summary>A good sold for money is not given: it stays unpaid.</summary>
         public static void GiveItem(string id, int amount)
         {
-            PlayerPrefs.SetInt("store_balance_" + id, GetItemBalance(id) + amount);
+            if (IsSoldForMoney(id))
+            {
+                Console.WriteLine("[Store] " + id + ": purchase not paid");
+                return;
+            }
+            SetBalance(id, GetItemBalance(id) + amount);
+        }
+
+        static bool IsSoldForMoney(string id)
+        {
+            VirtualGood good;
+            return SoomlaStore.goods.TryGetValue(id, out good) && good.PurchaseType is PurchaseWithMarket;
+        }
+
+        static void SetBalance(string id, int balance)
+        {
+            PlayerPrefs.SetInt("store_balance_" + id, balance);
             StoreEvents.RaiseBalanceChanged(id, GetItemBalance(id));
         }
 
@@ -160,7 +177,7 @@ namespace Soomla.Store
         /// <summary>Test-only: gives a good sold for money as if it had been paid.</summary>
         public static void MarkPaid(string id)
         {
-            GiveItem(id, 1);
+            SetBalance(id, GetItemBalance(id) + 1);
             Console.WriteLine("[Store] " + id + ": marked paid");
         }
     }
