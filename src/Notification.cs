@@ -196,9 +196,7 @@ public class Notification : MonoBehaviour
                 buttons[1].SetActive(true); 
                 buttons[2].SetActive(false); 
                 buttons[3].SetActive(true);
-                // This text goes to button 0, which this type keeps hidden; the visible buttons
-                // are 1 and 3.
-                buttonTexts[0].text = Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.share));
+                buttonTexts[3].text = Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.share));
                 buttonTexts[1].text = Localize.Instance.GetTextValue(Localize.GetMemberName(() => Messages.no));
                 CURRENT_ACTION = TYPE.WOW;
                 UISuccessImage.SetActive(false);

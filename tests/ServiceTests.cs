@@ -59,7 +59,10 @@ public class ServiceTests
         int score = Flow.GameOver(75);
         // The popup stays up through the reload, which saves the new best.
         Flow.Reloaded();
-        Assert.Contains("popup WOW: Share | That is wonderful!", TestGame.Shown());
+        string shown = TestGame.Shown();
+        Assert.Contains("popup WOW: Share | That is wonderful!", shown);
+        Assert.Contains("buttonText3: Share", shown);
+        Assert.Contains("buttonText1: No", shown);
         TestGame.Run("press Notification Submit", "wait 0.5");
         Assert.Contains("[Facebook] share My best score in Flat mode is " + score + "! | ", TestGame.Output.ToString());
         TestGame.Run("press Notification Submit", "wait 0.5");
