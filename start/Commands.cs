@@ -172,8 +172,9 @@ public static class Commands
                 }
                 else if (parameters[i].ParameterType == typeof(Action<bool>))
                 {
-                    // A callback (Settings.ToggleSettings takes one) gets one that does nothing.
-                    values[i] = (Action<bool>)(done => { });
+                    // A callback (Settings.ToggleSettings, SocialService.ShareOnFacebook take one)
+                    // prints the answer it gets.
+                    values[i] = (Action<bool>)(answer => Console.WriteLine(method.Name + " answered " + answer));
                 }
                 else
                 {

@@ -39,7 +39,8 @@ public static class GameScene
         Add<IStoreEvents>("IStoreEvents");
 
         // Services and UI singletons.
-        Add<Settings>("Settings");
+        Settings settings = Add<Settings>("Settings");
+        settings.settingPanel = Go("settingPanel", settings.transform, false);
         Add<SocialService>("SocialService");
         Add<FBActionHandler>("FBActionHandler");
         IncentiveService incentive = Add<IncentiveService>("IncentiveService");
@@ -50,7 +51,7 @@ public static class GameScene
         update.UpdatePanel = Go("UpdatePanel", update.UpdateInfo.transform);
         update.UpdatePanel.AddComponent<Text>().text = "What's new in this version";
         Add<Stat>("Stat");
-        Scores();
+        GameObject gameOverScore = Scores();
         Add<ObjectPool>("ObjectPool");
         Add<EffectManager>("EffectManager");
         BonusScoreHandler bonus = Add<BonusScoreHandler>("BonusScoreHandler");
@@ -67,7 +68,7 @@ public static class GameScene
         Background background = Add<Background>("Background");
         background.backgrounds = new Sprite[] { new Sprite(), new Sprite(), new Sprite(), new Sprite(), new Sprite() };
         background.changingDuration = 1f;
-        Menu();
+        Menu(gameOverScore);
         Manage manage = Add<Manage>("Manage");
         manage.rubyEffectParticle = Go("RubyEffect", prefabs);
         manage.rubyEffectParticle.AddComponent<ParticleSystem>();
@@ -113,29 +114,32 @@ public static class GameScene
     }
 
     /// <summary>
-    /// The score labels: each game-over figure carries its caption, and the best score sits on the
-    /// in-play progress bar.
+    /// The score labels: each game-over figure carries its caption, both under the game-over score
+    /// object that is returned, and the best score sits on the in-play progress bar.
     /// </summary>
-    static void Scores()
+    static GameObject Scores()
     {
         ScoreManager scores = Add<ScoreManager>("ScoreManager");
         Transform t = scores.transform;
-        scores.UIGameOverScore = Add<TextMesh>("UIGameOverScore", t);
+        GameObject gameOverScore = Go("gameOverScore", t);
+        scores.UIGameOverScore = Add<TextMesh>("UIGameOverScore", gameOverScore.transform);
         scores.UIGameOverScoreName = Add<TextMesh>("UIGameOverScoreName", scores.UIGameOverScore.transform);
-        scores.UIGameOverHighScore = Add<TextMesh>("UIGameOverHighScore", t);
+        scores.UIGameOverHighScore = Add<TextMesh>("UIGameOverHighScore", gameOverScore.transform);
         scores.UIGameOverHighScoreName = Add<TextMesh>("UIGameOverHighScoreName", scores.UIGameOverHighScore.transform);
         scores.UIBestScorePercentageParent = Go("UIBestScorePercentageParent", t);
         scores.UIBestScore = Add<Text>("UIBestScore", scores.UIBestScorePercentageParent.transform);
         scores.UIBestScoreLoadingBar = Add<Image>("UIBestScoreLoadingBar", scores.UIBestScorePercentageParent.transform);
+        return gameOverScore;
     }
 
     /// <summary>
     /// The menu and the in-play HUD; play sits under menu because hiding it hides its parent.
     /// </summary>
-    static void Menu()
+    static void Menu(GameObject gameOverScore)
     {
         ContextMenu menu = Add<ContextMenu>("ContextMenu");
         Transform t = menu.transform;
+        menu.gameOverScore = gameOverScore;
         menu.UICanvas = Add<Canvas>("UICanvas", t);
         menu.UICanvas.gameObject.AddComponent<GraphicRaycaster>();
         menu.menu = Go("menu", t);

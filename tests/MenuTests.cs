@@ -21,6 +21,7 @@ public class MenuTests
         Assert.Contains("MenuRubyBalance: 7", shown);
         Assert.Contains("UIBestScore: 12", shown);
         Assert.Contains("UpdatePanel: What's new", shown);
+        Assert.DoesNotContain("UIGameOverScore", shown);
         Assert.True(StairManager.Instance.activeStairs.Count > 1);
         string output = TestGame.Output.ToString();
         Assert.Contains("[SignIn] signed in", output);
@@ -61,6 +62,7 @@ public class MenuTests
     {
         StartSeen();
         TestGame.Run("wait 1");
+        Assert.False(Settings.Instance.settingPanel.activeSelf);
         bool? on = null;
         Settings.Instance.ToggleSettings(isOn => on = isOn);
         Assert.True(on);

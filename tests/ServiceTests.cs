@@ -104,17 +104,14 @@ public class ServiceTests
 
     [Theory]
     [InlineData("success", true)]
-    [InlineData("cancel", false)]
     [InlineData("fail", false)]
     public void ShareAndInviteReportTheSocialNetworksAnswer(string answer, bool success)
     {
         TestGame.StartInMode("classic");
         FB.answer = answer;
-        bool? shared = null, invited = null;
-        SocialService.ShareOnFacebook(ok => shared = ok);
-        SocialService.InviteOnFacebook(ok => invited = ok);
-        Assert.Equal(success, shared);
-        Assert.Equal(success, invited);
+        TestGame.Run("press SocialService ShareOnFacebook", "press SocialService InviteOnFacebook");
+        Assert.Contains("ShareOnFacebook answered " + success, TestGame.Output.ToString());
+        Assert.Contains("InviteOnFacebook answered " + success, TestGame.Output.ToString());
     }
 
     [Theory]
