@@ -1,16 +1,24 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// One house ad in the more-games panel: keeps the ad's picture and its link.
+/// One house ad in the more-games panel: shows the ad's picture; its button opens the ad's link.
 /// </summary>
 public class MoreGameUiItem : MonoBehaviour
 {
-    public Texture2D texture;
-    public string url;
+    private string url;
 
     public void SetInfo(Texture2D texture, string url)
     {
-        this.texture = texture;
+        GetComponent<RawImage>().texture = texture;
         this.url = url;
+    }
+
+    /// <summary>
+    /// Called by the item's button.
+    /// </summary>
+    public void OpenUrl()
+    {
+        Application.OpenURL(url);
     }
 }

@@ -23,7 +23,7 @@ public static class Boot
         Register(3, "MoreGames", () =>
         {
             GameObject item = Go("MoreGameItem", Go("Prefabs", null, false).transform);
-            item.AddComponent<Image>();
+            item.AddComponent<RawImage>();
             item.AddComponent<Button>();
             item.AddComponent<MoreGameUiItem>();
             Set(Go("MoreGamesUi").AddComponent<MoreGamesUi>(), "itemPrefab", item);

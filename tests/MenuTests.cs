@@ -188,8 +188,10 @@ public class MenuTests
         Assert.Equal(HouseAd.totalPerfectPreloadedHouseAd, items.Length);
         for (int i = 0; i < items.Length; i++)
         {
-            Assert.Equal(HouseAd.GetPreloadedPerfectHouseAd(i).GetPlatformBasedUrl(), items[i].url);
+            Assert.Same(HouseAd.GetPreloadedPerfectHouseAd(i).texture, items[i].GetComponent<UnityEngine.UI.RawImage>().texture);
         }
+        TestGame.Run("press MoreGameUiItem OpenUrl");
+        Assert.Contains("[URL] https://example.com/more-games/1", TestGame.Output.ToString());
     }
 
     [Theory]

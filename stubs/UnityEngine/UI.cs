@@ -1,5 +1,5 @@
 // Stand-in for the engine's UI components (UnityEngine.Canvas and UnityEngine.UI: Graphic, Text,
-// Image, Button, ScrollRect, Mask, GraphicRaycaster). Nothing is drawn: they keep the state the
+// Image, RawImage, Button, ScrollRect, Mask, GraphicRaycaster). Nothing is drawn: they keep the state the
 // game's scripts set and read. State lives in public fields so that Instantiate copies it.
 using System.Collections;
 using System.Collections.Generic;
@@ -55,6 +55,11 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public float fillAmount = 1f;
+    }
+
+    public class RawImage : Graphic
+    {
+        public Texture2D texture;
     }
 
     public class Button : MonoBehaviour
