@@ -38,6 +38,15 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Called by the menu's sound button: turns sound off, or back on, and keeps the choice.
+    /// </summary>
+    public void ToggleSound()
+    {
+        PlayerPrefsX.SetBool(SOUND_OFF, !PlayerPrefsX.GetBool(SOUND_OFF));
+        CheckSound();
+    }
+
+    /// <summary>
     /// Mutes or unmutes every source by the saved setting and dims the menu's sound button when off.
     /// </summary>
     public void CheckSound()

@@ -74,6 +74,25 @@ public class MenuTests
     }
 
     [Fact]
+    public void SoundButtonTurnsSoundOffAcrossLaunchesAndBackOn()
+    {
+        StartSeen();
+        TestGame.Run("press SoundManager ToggleSound", "press Notification ButtonSound");
+        Assert.True(SoundManager.Instance.bounce.mute);
+        Assert.False(SoundManager.Instance.button.isPlaying);
+        Assert.Equal(100 / 255f, ContextMenu.Instance.UISound.color.a, 3);
+        // A new launch on the same PlayerPrefs.
+        EngineHost.Reset();
+        Boot.Start();
+        Assert.True(SoundManager.Instance.bounce.mute);
+        Assert.Equal(100 / 255f, ContextMenu.Instance.UISound.color.a, 3);
+        TestGame.Run("press SoundManager ToggleSound", "press Notification ButtonSound");
+        Assert.False(SoundManager.Instance.bounce.mute);
+        Assert.True(SoundManager.Instance.button.isPlaying);
+        Assert.Equal(1f, ContextMenu.Instance.UISound.color.a, 3);
+    }
+
+    [Fact]
     public void BackReturnsToTheMenuThenAsksToExitAndYesQuits()
     {
         StartSeen();
