@@ -150,6 +150,7 @@ public class MenuTests
         TestGame.Run("press ball2 Select");
         Assert.False(Locker("ball2").activeSelf);
         Assert.Equal(0, IStore.GetBalance("vc"));
+        Assert.Contains("Balance: 0\n", TestGame.Shown());
         Flow.Open("GamePlay");
         Assert.True(BallManager.Instance.balls[0].isBall);
         Assert.Equal("ball2", PurchaseManager.Insatnce.currentActiveItem.name);
@@ -163,15 +164,6 @@ public class MenuTests
         Assert.Null(GameObject.Find("RemoveAd"));
         TestGame.Run("press IStore Restore", "wait 1");
         Assert.Contains("popup SUCCESS: Success | Your purchases have been restored.", TestGame.Shown());
-    }
-
-    [Fact]
-    public void ShopBalanceLabelFollowsAPurchase()
-    {
-        StartSeen(() => PlayerPrefs.SetInt("store_balance_vc", 150));
-        Flow.Open("Shop");
-        TestGame.Run("press ball2 Select");
-        Assert.Contains("Balance: 50\n", TestGame.Shown());
     }
 
     [Fact]

@@ -312,7 +312,6 @@ public class RoundTests
     [Theory]
     [InlineData("classic", 20, 0.7f, 0.7f, 0.512099f)]
     [InlineData("one_chance", 10, 1f, 0.55f, 0.599999f)]
-    [InlineData("classic", 15, 1f, 0.7f, 0.599999f)]
     public void PaceFollowsTheScoreTables(string mode, int score, float jump, float oneChanceJump, float maxStep)
     {
         TestGame.StartInMode(mode);

@@ -51,24 +51,6 @@ public class RuleTests
         Assert.Equal(firstAdServed || seconds >= 70, PlayerPrefs.GetInt("keyFirstAd") == 1);
     }
 
-    [Fact]
-    public void GameOverAfterARevivalOffersNothing()
-    {
-        TestGame.StartInMode("classic", () =>
-        {
-            PlayerPrefs.SetInt("keyFirstAd", 1);
-            PlayerPrefs.SetInt("wow_pop_up_showclassic", 1);
-        });
-        Flow.GameOver(55);
-        TestGame.Run("press Notification Submit");
-        Assert.True(TestGame.WaitFor(() => GlobalData.isInGamePlay));
-        Assert.True(TestGame.WaitFor(() => GlobalData.isInGameOver, 20));
-        TestGame.Run("wait 0.1");
-        Assert.DoesNotContain("popup", TestGame.Shown());
-        Flow.Reloaded();
-        Assert.False(ContextMenu.Instance.priodicRevival.activeSelf);
-    }
-
     /// <summary>
     /// One Back press closes only the topmost of what is open.
     /// </summary>

@@ -24,6 +24,12 @@ public class ServiceTests
         Assert.True(TestGame.WaitFor(() => GlobalData.isInGamePlay));
         Assert.Equal(score, ScoreManager.score);
         Assert.Contains("Scene_Revival_Game_Play", Analytics.Events);
+        // The game over after a revival offers nothing.
+        Assert.True(TestGame.WaitFor(() => GlobalData.isInGameOver, 20));
+        TestGame.Run("wait 0.1");
+        Assert.DoesNotContain("popup", TestGame.Shown());
+        Flow.Reloaded();
+        Assert.False(ContextMenu.Instance.priodicRevival.activeSelf);
     }
 
     [Fact]
