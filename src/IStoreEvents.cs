@@ -40,11 +40,6 @@ public class IStoreEvents : MonoBehaviour, IStoreAssets
         }
     }
 
-    public VirtualCurrency[] GetCurrencies()
-    {
-        return new VirtualCurrency[] { new VirtualCurrency("Ruby", "", "vc") };
-    }
-
     /// <summary>
     /// Each look of PurchaseManager.itemPrefabs, by its name, and ".removead". PurchaseManager
     /// wakes before this object.

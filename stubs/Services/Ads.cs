@@ -4,11 +4,11 @@ using System;
 
 namespace com.ralvetro.services.AdManager
 {
-    public enum AdType { RewardVideo, Interstitial, Banner }
+    public enum AdType { RewardVideo, Interstitial }
 
     public enum VideoType { REVIVAL_OFFER, INCENTIVE_BONUS }
 
-    public enum AdNetwork { Primary, Fallback }
+    public enum AdNetwork { Primary }
 
     public static class AdManager
     {

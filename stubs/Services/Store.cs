@@ -9,25 +9,18 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
     }
 
+    /// <summary>Only the id is kept: nothing reads the name or the description.</summary>
     public abstract class VirtualItem
     {
-        public string Name, Description, ItemId;
+        public string ItemId;
 
         protected VirtualItem(string name, string description, string itemId)
         {
-            Name = name;
-            Description = description;
             ItemId = itemId;
         }
-    }
-
-    public class VirtualCurrency : VirtualItem
-    {
-        public VirtualCurrency(string name, string description, string itemId) : base(name, description, itemId) { }
     }
 
     public abstract class VirtualGood : VirtualItem
@@ -59,16 +52,10 @@ namespace Soomla.Store
         }
     }
 
+    /// <summary>Never paid here, so neither the product id nor the price is kept.</summary>
     public class PurchaseWithMarket : PurchaseType
     {
-        public string ProductId;
-        public double Price;
-
-        public PurchaseWithMarket(string productId, double price)
-        {
-            ProductId = productId;
-            Price = price;
-        }
+        public PurchaseWithMarket(string productId, double price) { }
     }
 
     public class VirtualItemNotFoundException : Exception

@@ -19,9 +19,6 @@ namespace UnityEngine
             return (object)o == null || o.destroyed;
         }
 
-        /// <summary>A destroyed object counts as null, as in the engine.</summary>
-        public static implicit operator bool(Object o) { return !IsNull(o); }
-
         public static bool operator ==(Object a, Object b)
         {
             if (IsNull(a) || IsNull(b))
@@ -160,7 +157,7 @@ namespace UnityEngine
 
         public Transform transform { get { return go.transform; } }
 
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
 
         public override string name { get { return go.name; } set { go.name = value; } }
 

@@ -9,8 +9,6 @@ namespace UnityEngine
     {
         private int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
-
         public static implicit operator int(LayerMask m) { return m.mask; }
 
         public static implicit operator LayerMask(int value)

@@ -1,7 +1,6 @@
 // Stand-in for the engine's rotation type (UnityEngine.Quaternion). Euler angles use the engine's
 // order: about Z, then X, then Y (q = qY * qX * qZ); angles read back lie in [0, 360).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -49,7 +48,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Wrap(ax), Wrap(ay), Wrap(az));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(double radians)
@@ -138,9 +136,5 @@ namespace UnityEngine
 
         public override bool Equals(object other) { return other is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w; }
         public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ w.GetHashCode(); }
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
-        }
     }
 }

@@ -36,7 +36,6 @@ namespace UnityEngine
                 }
                 return sharedMesh;
             }
-            set { sharedMesh = value; ownMesh = true; }
         }
     }
 
@@ -95,7 +94,6 @@ namespace UnityEngine
 
     public class SpriteRenderer : Renderer
     {
-        public Sprite sprite;
         public Color color = Color.white;
 
         /// <summary>World box of a 1 x 1 sprite at the transform's position, scaled by the world
@@ -113,7 +111,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 }
 
@@ -121,6 +118,6 @@ namespace UnityEngine.Rendering
 {
     public enum BlendMode
     {
-        Zero = 0, One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10
+        One = 1, SrcAlpha = 5, OneMinusSrcAlpha = 10
     }
 }
