@@ -29,6 +29,8 @@ public static class Commands
                     Frames(3);
                     break;
                 case "press":
+                    // A press comes in a frame of its own, never in the one that ran before it.
+                    Frames(1);
                     Press(words);
                     break;
                 case "key":
