@@ -40,11 +40,10 @@ public class Ball : MonoBehaviour
         {
             if(GameModeManager.GAME_MODE=="flip")
             {
-                // In flip mode a hit counts as the stair top only when the hit normal, turned into
-                // ball space, equals the stair's up vector exactly.
+                // In flip mode a hit counts as the stair top only when the hit normal equals the
+                // stair's up vector, both in world space.
                 Vector3 hitNormal = hit.collider.gameObject.transform.up;
                 Vector3 normal = hit.normal;
-                normal = transform.TransformDirection(normal);
 
                 if(normal==hitNormal)
                 {

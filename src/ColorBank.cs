@@ -5,7 +5,7 @@ public class ColorBank : MonoBehaviour
 	public static ColorBank Instance;
 
 	public int index;
-    private int[] indexes = new int[]{ 0, 10, 20, 30, 40, 50, 60, 70, 80, 90 };
+    private int[] indexes = new int[]{ 0, 20, 40, 60, 80 };
 
 	public Color glowColor;
 
@@ -20,8 +20,7 @@ public class ColorBank : MonoBehaviour
 
 	void Start () 
 	{
-        // The start index is a random multiple of ten from 0 to 90, but only 0, 20, 40, 60 and 80
-        // have backgrounds.
+        // The start index is one that has a background: 0, 20, 40, 60 or 80.
         index = indexes [Random.Range (0, indexes.Length)];
 		Background.Instance.Change ();
 	}

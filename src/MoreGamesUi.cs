@@ -69,11 +69,15 @@ public class Id
         return iOSId;
     }
     /// <summary>
-    /// Returns the Android id on every platform; the iOS id is stored but never returned here.
+    /// Returns the iOS id on an iOS build and the Android id on every other platform.
     /// </summary>
     public string GetPlatformBasedId ()
     {
+#if UNITY_IOS
+        return iOSId;
+#else
         return androidId;
+#endif
     }
     #endregion
 }

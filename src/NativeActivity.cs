@@ -65,10 +65,13 @@ public class NativeActivity : MonoBehaviour
      */
     public static bool IsPermitted(AndroidPermission permission)
     {
-        // A new Java class handle is created on every call; this only works on an Android device
-        // where the plugin is present.
+        // A new Java class handle is created and released on every call; this only works on an
+        // Android device where the plugin is present.
         AndroidJavaClass uiPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+".Permission");
-        return uiPlugin.CallStatic<bool>("hasPermission", GetPermissionString(permission));
+        using (uiPlugin)
+        {
+            return uiPlugin.CallStatic<bool>("hasPermission", GetPermissionString(permission));
+        }
     }
 
     /*
@@ -79,7 +82,10 @@ public class NativeActivity : MonoBehaviour
     public static void RequestPremission(AndroidPermission permission)
     {
         AndroidJavaClass uiPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+ ".Permission");
-        uiPlugin.CallStatic("requestPermission", GetPermissionString(permission));
+        using (uiPlugin)
+        {
+            uiPlugin.CallStatic("requestPermission", GetPermissionString(permission));
+        }
     }
 
 

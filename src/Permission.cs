@@ -21,6 +21,12 @@ public class Permission : MonoBehaviour {
         NativeActivity.OnPermissionDeniedForever += OnPermissionDeniedForever;
     }
 
+    void OnDestroy () {
+        NativeActivity.OnPermissionGranted -= OnPermissionGranted;
+        NativeActivity.OnPermissionDenied -= OnPermissionDenied;
+        NativeActivity.OnPermissionDeniedForever -= OnPermissionDeniedForever;
+    }
+
     public void OpenPermissionPopup () {
         // Without storage permission the dialog offers to ask for it or to share straight away.
         if (!NativeActivity.IsPermitted (AndroidPermission.WRITE_EXTERNAL_STORAGE))

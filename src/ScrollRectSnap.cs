@@ -70,12 +70,12 @@ public class ScrollRectSnap : MonoBehaviour {
         RectTransform itemHolderRectTransform = itemHolder.AddComponent<RectTransform> ();
         itemHolderRectTransform.anchorMax = scale;
         itemHolderRectTransform.anchorMin = new Vector2(0, 0);
-        itemHolderRectTransform.rect.Set (0, 0, 0, 0);
+        itemHolderRectTransform.sizeDelta = new Vector2 (0, 0);
 
         RectTransform scrollPanelRectTransform = scrollPanel.AddComponent<RectTransform> ();
         scrollPanelRectTransform.anchorMax = new Vector2 (0.5f, 0.5f);
         scrollPanelRectTransform.anchorMin = new Vector2 (0.5f, 0.5f);
-        scrollPanelRectTransform.rect.Set (0, 0, 100, 100);
+        scrollPanelRectTransform.sizeDelta = new Vector2 (100, 100);
 
         ScrollRect scroll = itemHolder.AddComponent<ScrollRect> ();
         scroll.content = scrollPanelRectTransform;

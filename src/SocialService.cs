@@ -452,5 +452,6 @@ public class SocialService : MonoBehaviour
         tex.Apply();
 
         ShareAPI.ShareImage(title, message, tex);
+        Destroy(tex);
     }
 }

@@ -161,7 +161,7 @@ public class StairManager : MonoBehaviour
             if (lastActiveStair.isRoot == true)
             {
                 lastActiveStair.isToMove = false;
-                lastActiveStair.node.nextNode.stair.Body.transform.localPosition = Vector3.zero;
+                lastActiveStair.Body.transform.localPosition = Vector3.zero;
                 lastActiveStair.SetColor(ColorBank.Instance.GetColor());
                 ActiveStairsBody();
             }
@@ -195,7 +195,10 @@ public class StairManager : MonoBehaviour
             else
             {
                 lastActiveStair.SetColorWithGlow(Color.gray);
-                lastActiveStair.SetColorWithGlow(Color.gray, lastActiveStair.land.landMeshFilter.mesh);
+                if (lastActiveStair.land != null)
+                {
+                    lastActiveStair.SetColorWithGlow(Color.gray, lastActiveStair.land.landMeshFilter.mesh);
+                }
             }
         }
         else

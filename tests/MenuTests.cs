@@ -23,6 +23,7 @@ public class MenuTests
         Assert.Contains("UpdatePanel: What's new", shown);
         Assert.DoesNotContain("UIGameOverScore", shown);
         Assert.True(StairManager.Instance.activeStairs.Count > 1);
+        Assert.Contains(Background.Instance.UIBackground2.sprite, Background.Instance.backgrounds);
         string output = TestGame.Output.ToString();
         Assert.Contains("[SignIn] signed in", output);
         Assert.Contains("[SignIn] score 12 YOUR_LEADERBOARD_ID_REVERSE", output);

@@ -132,6 +132,8 @@ public class ServiceTests
         Assert.Contains("[Permission] request android.permission.WRITE_EXTERNAL_STORAGE", output);
         int share = output.IndexOf("[Share] Try this game! | Download this amazing game and beat my score. | ");
         Assert.Equal(shared, share >= 0);
+        // Only the live Permission answers: the one of the previous launch let go of the events.
+        Assert.Equal(share, output.LastIndexOf("[Share] "));
         if (shared)
         {
             byte[] png = File.ReadAllBytes(output.Substring(share).Split('\n')[0].Split(" | ")[2]);

@@ -121,10 +121,5 @@ public static class TestGame
         FB.answer = "success";
         com.ralvetro.unitynative.Permission.Granted.Clear();
         UnityEngine.Analytics.Analytics.Events.Clear();
-        // The destroyed Permission objects' handlers stay on these static events.
-        foreach (string name in new[] { "OnPermissionGranted", "OnPermissionDenied", "OnPermissionDeniedForever" })
-        {
-            typeof(NativeActivity).GetField(name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
-        }
     }
 }

@@ -130,7 +130,7 @@ namespace UnityEngine
     {
         public Vector2 anchorMin;
         public Vector2 anchorMax;
-        public Rect rect;
+        public Vector2 sizeDelta;
 
         public Vector2 anchoredPosition
         {

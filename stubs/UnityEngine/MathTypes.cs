@@ -105,7 +105,5 @@ namespace UnityEngine
         public float x, y, width, height;
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-
-        public void Set(float x, float y, float width, float height) { this = new Rect(x, y, width, height); }
     }
 }
