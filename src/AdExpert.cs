@@ -304,7 +304,7 @@ public class AdExpert : MonoBehaviour {
         if (IStore.IsPurchased(".removead"))
         {
             AdManager.HideBannerAd();
-            PurchaseManager.Insatnce.CheckToHideRemoveAd();
+            PurchaseManager.Instance.CheckToHideRemoveAd();
         }
     }
 

@@ -46,7 +46,7 @@ public class IStoreEvents : MonoBehaviour, IStoreAssets
     /// </summary>
     public VirtualGood[] GetGoods()
     {
-        GameObject[] looks = PurchaseManager.Insatnce.itemPrefabs;
+        GameObject[] looks = PurchaseManager.Instance.itemPrefabs;
         VirtualGood[] goods = new VirtualGood[looks.Length + 1];
         for (int i = 0; i < looks.Length; i++)
         {
@@ -70,7 +70,7 @@ public class IStoreEvents : MonoBehaviour, IStoreAssets
     /// </summary>
     void OnBalanceChanged(string itemId, int balance)
     {
-        PurchaseManager.Insatnce.UpdateBalance();
+        PurchaseManager.Instance.UpdateBalance();
     }
 
     void OnRestoreTransactionsStarted()

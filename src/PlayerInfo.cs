@@ -19,6 +19,6 @@ public class PlayerInfo : MonoBehaviour
     /// </summary>
     public void Select()
     {
-        PurchaseManager.Insatnce.Select(this);
+        PurchaseManager.Instance.Select(this);
     }
 }

@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class PurchaseManager : MonoBehaviour {
 
-    public static PurchaseManager Insatnce;
+    public static PurchaseManager Instance;
 
     public Sprite selectedSprite, deselectedSprite;
     public GameObject[] itemPrefabs;
@@ -42,9 +42,9 @@ public class PurchaseManager : MonoBehaviour {
     private void Awake() {
         // The first instance survives scene loads; any copy that a later scene brings in destroys
         // itself so only one set of event handlers exists.
-        if (Insatnce == null) {
+        if (Instance == null) {
             DontDestroyOnLoad(gameObject);
-            Insatnce = this;
+            Instance = this;
         } else {
             Destroy(gameObject);
         }

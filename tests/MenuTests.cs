@@ -154,7 +154,7 @@ public class MenuTests
         Assert.Contains("Balance: 0\n", TestGame.Shown());
         Flow.Open("GamePlay");
         Assert.True(BallManager.Instance.balls[0].isBall);
-        Assert.Equal("ball2", PurchaseManager.Insatnce.currentActiveItem.name);
+        Assert.Equal("ball2", PurchaseManager.Instance.currentActiveItem.name);
     }
 
     [Fact]
@@ -172,14 +172,14 @@ public class MenuTests
     {
         TestGame.Start();
         Assert.Equal(1, StoreInventory.GetItemBalance("char1"));
-        Assert.Equal("char1", PurchaseManager.Insatnce.currentActiveItem.name);
+        Assert.Equal("char1", PurchaseManager.Instance.currentActiveItem.name);
         Flow.Open("GamePlay");
         Assert.Equal(1, StoreInventory.GetItemBalance("char1"));
         IStore.Give("vc", 100);
-        GameObject look = PurchaseManager.Insatnce.UnlockRandomCharacter();
+        GameObject look = PurchaseManager.Instance.UnlockRandomCharacter();
         Assert.Contains(look.name, new[] { "char2", "char3" });
         Assert.True(IStore.IsPurchased(look.name));
-        Assert.Equal(look, PurchaseManager.Insatnce.currentActiveItem);
+        Assert.Equal(look, PurchaseManager.Instance.currentActiveItem);
         Assert.Equal(0, IStore.GetBalance("vc"));
     }
 
@@ -188,7 +188,7 @@ public class MenuTests
     {
         StartSeen(() => StoreInventory.GiveItem("char2", 1));
         IStore.Give("vc", 100);
-        Assert.Equal("char3", PurchaseManager.Insatnce.UnlockRandomCharacter().name);
+        Assert.Equal("char3", PurchaseManager.Instance.UnlockRandomCharacter().name);
     }
 
     [Fact]
