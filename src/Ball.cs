@@ -85,7 +85,7 @@ public class Ball : MonoBehaviour
     /// Squashes the mesh quickly for 0.05 s, waits, then restores it over 0.3 s; balls and the
     /// default mesh use different target vectors.
     /// </summary>
-    public IEnumerator Squeze ()
+    public IEnumerator Squeeze ()
     {
         if(gameObject.activeSelf && ballMesh != null)
         {

@@ -158,11 +158,11 @@ public class BallManager : MonoBehaviour
             isToRotate = false;
         }
     }
-    public void Squeze ()
+    public void Squeeze ()
     {
         for (int i = 0; i < balls.Length; i++)
         {
-            StartCoroutine (balls[i].Squeze ());
+            StartCoroutine (balls[i].Squeeze ());
         }
     }
 }

@@ -39,12 +39,12 @@ public class Difficulty : MonoBehaviour
     /// <summary>
     /// The speed duration between every jump.
     /// </summary>
-    public Dictionary<int, float> ballJumptDuration = new Dictionary<int, float>
+    public Dictionary<int, float> ballJumpDuration = new Dictionary<int, float>
     {
         {0,   1f},  {1, 1f},  {10, 0.8f},  {20, 0.7f}, {30, 0.6f}, {100, 0.55f },
     };
     public static List<float> oneChanceFixedStairSpeed = new List<float> { 1f, 1.5f, 1.75f, 2.0f, 2.5f, 5.0f, 6.0f };
-    public Dictionary<int, float> oneChanceBallJumptDuration = new Dictionary<int, float>
+    public Dictionary<int, float> oneChanceBallJumpDuration = new Dictionary<int, float>
     {
         {0,   0.7f},  {1, 0.6f},  {10, 0.55f},  {20, 0.5f}, {30, 0.4f}, {100, 0.3f },
     };
@@ -64,9 +64,9 @@ public class Difficulty : MonoBehaviour
         // Every table needs a key 0; Awake throws a KeyNotFoundException without one.
         MIN_STAIR_MOVE_DURATION = stairMoveMinDurationList[0];
         MAX_STAIR_MOVE_DURATION = stairMoveMaxDurationList[0];
-        BALL_JUMP_DURATION = ballJumptDuration[0];
+        BALL_JUMP_DURATION = ballJumpDuration[0];
 
-        ONE_CHANCE_BALL_JUMP_DURATION = oneChanceBallJumptDuration[0];
+        ONE_CHANCE_BALL_JUMP_DURATION = oneChanceBallJumpDuration[0];
         ONE_CHANCE_STAIR_RANDOM_SPEED = oneChanceStairRandomSpeed[0];
     }
 
@@ -80,19 +80,19 @@ public class Difficulty : MonoBehaviour
             MAX_STAIR_MOVE_DURATION = stairMoveMaxDurationList[ScoreManager.score];
         }
 
-        // Jump tables share keys with ballJumptDuration; a one-chance table lacking one of its
+        // Jump tables share keys with ballJumpDuration; a one-chance table lacking one of its
         // keys would throw. For example at score 10, one chance gives jump 0.55 and random speed
         // 0.4.
-        if (ballJumptDuration.ContainsKey(ScoreManager.score))
+        if (ballJumpDuration.ContainsKey(ScoreManager.score))
         {
             if (GameModeManager.GAME_MODE == GameModeManager.ONE_CHANCE)
             {
-                ONE_CHANCE_BALL_JUMP_DURATION = oneChanceBallJumptDuration[ScoreManager.score];
+                ONE_CHANCE_BALL_JUMP_DURATION = oneChanceBallJumpDuration[ScoreManager.score];
                 ONE_CHANCE_STAIR_RANDOM_SPEED = oneChanceStairRandomSpeed[ScoreManager.score];
             }
             else
             {
-                BALL_JUMP_DURATION = ballJumptDuration[ScoreManager.score];
+                BALL_JUMP_DURATION = ballJumpDuration[ScoreManager.score];
             }
         }
     }

@@ -139,7 +139,7 @@ public class GamePlay : MonoBehaviour
         if (!isLanded)
             return;
 
-        BallManager.Instance.Squeze();
+        BallManager.Instance.Squeeze();
         SoundManager.Instance.PlaySound(SoundManager.Instance.bounce);
         if (GlobalData.isInTutorial)
         {

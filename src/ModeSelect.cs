@@ -28,7 +28,7 @@ public class ModeSelect : MonoBehaviour {
     /// Waits 2 seconds, then runs two legs of duration seconds each. duration must be positive for
     /// t to reach 1 and end the loops.
     /// </summary>
-    IEnumerator AutoScroll(ScrollRect srollRect, float startPosition, float endPosition, float duration)
+    IEnumerator AutoScroll(ScrollRect scrollRect, float startPosition, float endPosition, float duration)
     {
         yield return new WaitForSeconds(2);
         float t = 0;
@@ -39,13 +39,13 @@ public class ModeSelect : MonoBehaviour {
             t += Time.deltaTime / duration;
             // The first leg goes from endPosition to startPosition, the reverse of what the
             // parameter names suggest.
-            srollRect.verticalNormalizedPosition = Mathf.Lerp(endPosition, startPosition, t);
+            scrollRect.verticalNormalizedPosition = Mathf.Lerp(endPosition, startPosition, t);
             yield return null;
         }
         t = 0;
         while (t < 1){
             t += Time.deltaTime / duration;
-            srollRect.verticalNormalizedPosition = Mathf.Lerp(startPosition, endPosition, t);
+            scrollRect.verticalNormalizedPosition = Mathf.Lerp(startPosition, endPosition, t);
             yield return null;
         }
     }

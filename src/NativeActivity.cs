@@ -75,11 +75,11 @@ public class NativeActivity : MonoBehaviour
     }
 
     /*
-     * @function : RequestPremission
-     * @brief    : Ask for a premission
-     * @input    : AndroidPermission as premission
+     * @function : RequestPermission
+     * @brief    : Ask for a permission
+     * @input    : AndroidPermission as permission
      */
-    public static void RequestPremission(AndroidPermission permission)
+    public static void RequestPermission(AndroidPermission permission)
     {
         AndroidJavaClass uiPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+ ".Permission");
         using (uiPlugin)
@@ -93,9 +93,9 @@ public class NativeActivity : MonoBehaviour
     /// Builds the full Android permission name from the enum member name, so enum members must be
     /// spelled exactly like the Android constants.
     /// </summary>
-    private static string GetPermissionString(AndroidPermission permittion)
+    private static string GetPermissionString(AndroidPermission permission)
     {
-        return "android.permission." + permittion.ToString();
+        return "android.permission." + permission.ToString();
     }
 
     //////////////////////////////////////

@@ -40,7 +40,7 @@ public class Permission : MonoBehaviour {
 
     public void AskWritePermission () {
         if (!NativeActivity.IsPermitted (AndroidPermission.WRITE_EXTERNAL_STORAGE)) {
-            NativeActivity.RequestPremission (AndroidPermission.WRITE_EXTERNAL_STORAGE);
+            NativeActivity.RequestPermission (AndroidPermission.WRITE_EXTERNAL_STORAGE);
         } else {
             Share ();
         }

@@ -255,7 +255,7 @@ public class ScoreManager : MonoBehaviour
         UIGamePlayScore.gameObject.transform.localScale = PV.V_1_1_1;
         UIGamePlayScore.text = score.ToString();
 
-        SocialService.Instance.UnlockAchivementCheck();
+        SocialService.Instance.UnlockAchievementCheck();
 	}
 
 	/// <summary>

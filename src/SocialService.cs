@@ -120,7 +120,7 @@ public class SocialService : MonoBehaviour
     /// Called from IncreaseScore after every point. Because thresholds match exact scores, each one
     /// fires once per run that reaches it. Modes with no table entry do nothing.
     /// </summary>
-    public void UnlockAchivementCheck()
+    public void UnlockAchievementCheck()
 	{
         if (GameModeManager.GAME_MODE == "classic")
         {

@@ -124,10 +124,10 @@ public class StairManager : MonoBehaviour
             _stair.gameObject.SetActive(true);
             if (activeStairs.Count > 0)
             {
-                StairBox lastActiveSternBox = activeStairs[activeStairs.Count - 1].GetComponent<StairBox>();
+                StairBox lastActiveStairBox = activeStairs[activeStairs.Count - 1].GetComponent<StairBox>();
                 // The tail step of the previous box is pointed at the first step of the new box.
                 // ActiveStairsBody walks along this link. Deactivating a box does not undo it.
-                lastActiveSternBox.stairInfos[lastActiveSternBox.stairInfos.Length - 1].node.nextNode = GetNextNode(_stair);
+                lastActiveStairBox.stairInfos[lastActiveStairBox.stairInfos.Length - 1].node.nextNode = GetNextNode(_stair);
             }
             activeStairs.Add(_stair);
             lastSpawnedStair = _stair;
