@@ -189,7 +189,7 @@ public class Notification : MonoBehaviour
                 UIWowImage.SetActive(false);
                 // Pause shows instantly without the zoom coroutines, which depend on game time
                 // that stays frozen while paused.
-                ShowingPopUP();
+                ShowPopUpAtOnce();
                 break;
             case TYPE.WOW:
                 buttons[0].SetActive(false); 
@@ -352,7 +352,7 @@ public class Notification : MonoBehaviour
 
     }
 
-    void ShowingPopUP()
+    void ShowPopUpAtOnce()
     {
         canvas.SetActive(true);
 
@@ -369,7 +369,7 @@ public class Notification : MonoBehaviour
 
         UIParentProgressBar.SetActive(true);
 
-        StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.VECTOR_1_P3, 0.2f));
+        StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.V_1P3_1P3_1P3, 0.2f));
         yield return PV.P2;
 
         StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.V_1_1_1, 0.2f));
@@ -380,7 +380,7 @@ public class Notification : MonoBehaviour
 
     IEnumerator HidingProgressBar()
     {
-        StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.VECTOR_1_P3, 0.2f));
+        StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, PV.V_1P3_1P3_1P3, 0.2f));
         yield return PV.P2;
 
         StartCoroutine(Actions.ZoomTo(UIProgressBarLoading, Vector3.zero, 0.2f));
@@ -393,7 +393,7 @@ public class Notification : MonoBehaviour
 
     IEnumerator ShowingPopUp()
     {
-        StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.VECTOR_1_P3, 0.2f));
+        StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.V_1P3_1P3_1P3, 0.2f));
         yield return PV.P2;
 
         StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.V_1_1_1, 0.2f));
@@ -415,7 +415,7 @@ public class Notification : MonoBehaviour
                 // always happen.
                 if (isOpened)
                 {
-                    StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.VECTOR_1_P3, 0.2f));
+                    StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.V_1P3_1P3_1P3, 0.2f));
                 }
 
                 yield return PV.P2;
@@ -430,7 +430,7 @@ public class Notification : MonoBehaviour
         {
             if (isOpened)
             {
-                StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.VECTOR_1_P3, 0.2f));
+                StartCoroutine(Actions.ZoomTo(UIParentPopUp, PV.V_1P3_1P3_1P3, 0.2f));
             }
 
             yield return PV.P2;

@@ -50,10 +50,10 @@ public class PV : MonoBehaviour
     /// </summary>
     public static Vector3 V_SPIN_WITH_REVIVAL_BUTTON = new Vector3(-1.654f, -0.896f, 0.193f );
     public static Vector3 V_SPIN_ONLY                = new Vector3(-1.391f, -0.895f, -0.222f );
-    public static Vector3 V_7P12_P6_M6P42 = new Vector3(-7.12f, 0.576f, -6.42f);
-    public static Vector3 V_7P12_1P5_M6P42 = new Vector3(-7.5f, 1.1f, -6.09f);
+    public static Vector3 V_M7P12_P576_M6P42 = new Vector3(-7.12f, 0.576f, -6.42f);
+    public static Vector3 V_M7P5_1P1_M6P09 = new Vector3(-7.5f, 1.1f, -6.09f);
     
-    public static Vector3 VECTOR_1_P3 = new Vector3(1.3f, 1.3f, 1.3f );
+    public static Vector3 V_1P3_1P3_1P3 = new Vector3(1.3f, 1.3f, 1.3f );
 
     #endregion //Vector3
 

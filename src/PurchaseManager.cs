@@ -349,12 +349,12 @@ public class PurchaseManager : MonoBehaviour {
         }
 
         for (int i = 0; i < BallManager.Instance.balls.Length; i++) {
-            GameObject emptyGO = (GameObject)GameObject.Instantiate(info.ballEffect);
-            emptyGO.transform.parent = BallManager.Instance.balls[i].transform;
-            emptyGO.transform.localPosition = PV.V_0_0_0;
-            emptyGO.transform.localRotation = Quaternion.Euler(PV.V_0_0_0);
-            emptyGO.transform.localScale = PV.V_1_1_1;
-            BallManager.Instance.balls[i].ballEffect = emptyGO;
+            GameObject effect = (GameObject)GameObject.Instantiate(info.ballEffect);
+            effect.transform.parent = BallManager.Instance.balls[i].transform;
+            effect.transform.localPosition = PV.V_0_0_0;
+            effect.transform.localRotation = Quaternion.Euler(PV.V_0_0_0);
+            effect.transform.localScale = PV.V_1_1_1;
+            BallManager.Instance.balls[i].ballEffect = effect;
         }
     }
 
@@ -363,9 +363,9 @@ public class PurchaseManager : MonoBehaviour {
             Destroy(EffectManager.Instance.destroyEffect.gameObject);
         }
         if (info.destroyEffect != null) {
-            GameObject emptyGO = (GameObject)GameObject.Instantiate(info.destroyEffect);
-            emptyGO.transform.parent = EffectManager.Instance.gameObject.transform;
-            EffectManager.Instance.destroyEffect = emptyGO.GetComponent<ParticleSystem>();
+            GameObject effect = (GameObject)GameObject.Instantiate(info.destroyEffect);
+            effect.transform.parent = EffectManager.Instance.gameObject.transform;
+            EffectManager.Instance.destroyEffect = effect.GetComponent<ParticleSystem>();
         }
     }
 

@@ -58,11 +58,11 @@ public class StairManager : MonoBehaviour
     }
     bool IsBottomOutOfScreenClassicMode()
     {
-        StairBox x = lastSpawnedStair.GetComponent<StairBox>();
-        GameObject y = x.stairs[x.stairs.Length - 1];
+        StairBox stairBox = lastSpawnedStair.GetComponent<StairBox>();
+        GameObject lastStep = stairBox.stairs[stairBox.stairs.Length - 1];
         // Spawning continues until the last step of the newest box is more than 100 px below the
         // bottom edge.
-        if (CameraFollow.Instance.mainCam.WorldToScreenPoint(y.transform.position).y > (-100))
+        if (CameraFollow.Instance.mainCam.WorldToScreenPoint(lastStep.transform.position).y > (-100))
         {
             return true;
         }
@@ -72,22 +72,22 @@ public class StairManager : MonoBehaviour
     {
         for (int i = 0; i < activeStairs.Count; i++)
         {
-            StairBox x = activeStairs[i].GetComponent<StairBox>();
-            GameObject y = x.stairs[x.stairs.Length - 1];
+            StairBox stairBox = activeStairs[i].GetComponent<StairBox>();
+            GameObject lastStep = stairBox.stairs[stairBox.stairs.Length - 1];
             // Only the first box found past 100 px above the top edge is returned, so a backlog
             // clears one box per frame.
-            if (CameraFollow.Instance.mainCam.WorldToScreenPoint(y.transform.position).y > Screen.height + 100)
+            if (CameraFollow.Instance.mainCam.WorldToScreenPoint(lastStep.transform.position).y > Screen.height + 100)
             {
-                return x.gameObject;
+                return stairBox.gameObject;
             }
         }
         return null;
     }
     bool IsTopOutOfScreenReverseMode()
     {
-        StairBox x = lastSpawnedStair.GetComponent<StairBox>();
-        GameObject y = x.stairs[x.stairs.Length - 1];
-        if (CameraFollow.Instance.mainCam.WorldToScreenPoint(y.transform.position).y < Screen.height + 100)
+        StairBox stairBox = lastSpawnedStair.GetComponent<StairBox>();
+        GameObject lastStep = stairBox.stairs[stairBox.stairs.Length - 1];
+        if (CameraFollow.Instance.mainCam.WorldToScreenPoint(lastStep.transform.position).y < Screen.height + 100)
         {
             return true;
         }
@@ -97,12 +97,12 @@ public class StairManager : MonoBehaviour
     {
         for (int i = 0; i < activeStairs.Count; i++)
         {
-            StairBox x = activeStairs[i].GetComponent<StairBox>();
-            GameObject y = x.stairs[x.stairs.Length - 1];
+            StairBox stairBox = activeStairs[i].GetComponent<StairBox>();
+            GameObject lastStep = stairBox.stairs[stairBox.stairs.Length - 1];
             // A box counts as out once its last step is less than 100 px above the bottom edge.
-            if (CameraFollow.Instance.mainCam.WorldToScreenPoint(y.transform.position).y < 100)
+            if (CameraFollow.Instance.mainCam.WorldToScreenPoint(lastStep.transform.position).y < 100)
             {
-                return x.gameObject;
+                return stairBox.gameObject;
             }
         }
         return null;

@@ -7,11 +7,11 @@ namespace Services.API
         public static void ShareImage(string title, string message, Texture2D texture){
             // EncodeToPNG needs a readable texture. The PNG crosses to Java as a Base64 string.
             byte[] data = texture.EncodeToPNG();
-            string val = System.Convert.ToBase64String(data);
-            AndroidJavaClass obj = new AndroidJavaClass("ralvetro.com.nativeshare.NativeShare");
-            using (obj)
+            string base64 = System.Convert.ToBase64String(data);
+            AndroidJavaClass nativeShare = new AndroidJavaClass("ralvetro.com.nativeshare.NativeShare");
+            using (nativeShare)
             {
-                obj.CallStatic("shareImage", title, message, val);
+                nativeShare.CallStatic("shareImage", title, message, base64);
             }
         }
     }
