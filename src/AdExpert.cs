@@ -177,13 +177,13 @@ public class AdExpert : MonoBehaviour {
     private bool IsFirstAdServed()
     {
         // A missing key reads as 0, which counts as not served.
-        return PlayerPrefs.GetInt(KEY_FIRST_AD) == 1 ? true : false;
+        return PlayerPrefs.GetInt(KEY_FIRST_AD) == 1;
     }
 
     private bool IsToOfferExpertRevival()
     {
-        return (CurrentScore() >= MINIMUM_SCORE_FOR_EXPERT_REVIVAL &&
-                    CurrentScore() >= BestScore() * PERCENTAGE_FOR_EXPERT_REVIVAL) ? true : false;
+        return CurrentScore() >= MINIMUM_SCORE_FOR_EXPERT_REVIVAL &&
+                    CurrentScore() >= BestScore() * PERCENTAGE_FOR_EXPERT_REVIVAL;
     }
 
     private bool IsToOfferPeriodicRevival()

@@ -37,9 +37,8 @@ public class AdServer : MonoBehaviour {
         // video is ready.
         if (adType == AdType.RewardVideo)
         {
-            bool isrewaradvideoavailable = AdManager.IsAvailableRewardVideo();
             if (AdExpert.IsPeriodicVideoRevivalPending)
-                ContextMenu.Instance.SetButtons(isrewaradvideoavailable);
+                ContextMenu.Instance.SetButtons(AdManager.IsAvailableRewardVideo());
         }
     }
 

@@ -97,7 +97,7 @@ public class Manage : MonoBehaviour
     }
 
     public void DoGameOver(){
-        AnalyticsService.ReportScore((ScoreManager.score));
+        AnalyticsService.ReportScore(ScoreManager.score);
         Stat.SetScore ();
         Stat.Instance.StopCountingSeconds ();
         // Snapshot of the difficulty at game over. DoRevive calls Difficulty.GetLastDifficulty

@@ -50,7 +50,7 @@ public class Notification : MonoBehaviour
     {
         StartCoroutine(this.ShowingProgressBar((isShown) =>
         {
-            isShowing(isShown == true ? true : false);
+            isShowing(isShown);
         }));
     }
 
@@ -256,7 +256,7 @@ public class Notification : MonoBehaviour
     { 
         StartCoroutine(this.ClosingPopUp((isClosed) =>
         { 
-            done(isClosed == true ? true : false);
+            done(isClosed);
         }));
     }
 

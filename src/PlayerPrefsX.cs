@@ -9,7 +9,7 @@ public class PlayerPrefsX : MonoBehaviour {
 	public static bool GetBool( string name ) {
 		// A missing key reads as 0 and returns false; any stored value other than 1 also reads
 		// false.
-		return PlayerPrefs.GetInt( name ) == 1 ? true : false;
+		return PlayerPrefs.GetInt( name ) == 1;
 	}
  
 	public static bool GetBool( string name, bool defaultValue ) {

@@ -297,7 +297,7 @@ public class PurchaseManager : MonoBehaviour {
 
         if (info.isBall) {
             for (int i = 0; i < BallManager.Instance.balls.Length; i++) {
-                GameObject bal = Instantiate(BallManager.Instance.balls[i].defaultMesh) as GameObject;
+                GameObject bal = Instantiate(BallManager.Instance.balls[i].defaultMesh);
                 bal.transform.parent = BallManager.Instance.balls[i].ballMeshParent.transform;
                 bal.transform.localPosition = PV.V_0_0_0;
                 bal.transform.localScale = BallManager.Instance.balls[i].defaultMesh.transform.localScale;
@@ -311,7 +311,7 @@ public class PurchaseManager : MonoBehaviour {
             }
         } else {
             for (int i = 0; i < BallManager.Instance.balls.Length; i++) {
-                GameObject bal = Instantiate(info.character) as GameObject;
+                GameObject bal = Instantiate(info.character);
                 bal.transform.parent = BallManager.Instance.balls[i].ballMeshParent.transform;
                 bal.transform.localPosition = PV.V_0_0_0;
                 bal.transform.localScale = PV.V_1_1_1;
@@ -349,7 +349,7 @@ public class PurchaseManager : MonoBehaviour {
         }
 
         for (int i = 0; i < BallManager.Instance.balls.Length; i++) {
-            GameObject effect = (GameObject)GameObject.Instantiate(info.ballEffect);
+            GameObject effect = GameObject.Instantiate(info.ballEffect);
             effect.transform.parent = BallManager.Instance.balls[i].transform;
             effect.transform.localPosition = PV.V_0_0_0;
             effect.transform.localRotation = Quaternion.Euler(PV.V_0_0_0);
@@ -363,7 +363,7 @@ public class PurchaseManager : MonoBehaviour {
             Destroy(EffectManager.Instance.destroyEffect.gameObject);
         }
         if (info.destroyEffect != null) {
-            GameObject effect = (GameObject)GameObject.Instantiate(info.destroyEffect);
+            GameObject effect = GameObject.Instantiate(info.destroyEffect);
             effect.transform.parent = EffectManager.Instance.gameObject.transform;
             EffectManager.Instance.destroyEffect = effect.GetComponent<ParticleSystem>();
         }

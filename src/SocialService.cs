@@ -410,7 +410,7 @@ public class SocialService : MonoBehaviour
     /// </summary>
     private static bool IsAlreadyLoggedIn()
     {
-        return PlayerPrefs.GetInt(IS_LOGGED_IN) == 0 ? true : false;
+        return PlayerPrefs.GetInt(IS_LOGGED_IN) == 0;
     }
 
     /// <summary>
@@ -423,7 +423,7 @@ public class SocialService : MonoBehaviour
 
     private static bool IsAchievementAlreadyUnlocked(string id)
     {
-        return PlayerPrefs.GetInt(id) == 1 ? true : false;
+        return PlayerPrefs.GetInt(id) == 1;
     }
 
 	

@@ -320,7 +320,7 @@ public class Stair : MonoBehaviour
                     SetObstacleStatus();
                 }
             } else {
-                ruby.gameObject.SetActive(UnityEngine.Random.Range(0, 4) == 0 ? true : false);
+                ruby.gameObject.SetActive(UnityEngine.Random.Range(0, 4) == 0);
             }
 
             if (GameModeManager.GAME_MODE == "slash") {

@@ -269,13 +269,12 @@ public class StairManager : MonoBehaviour
         }
         if (currentStair.ruby != null && currentStair.ruby.gameObject.activeSelf)
         {
-            Rigidbody rb;
-            rb = currentStair.ruby.gameObject.AddComponent<Rigidbody>();
+            Rigidbody rb = currentStair.ruby.gameObject.AddComponent<Rigidbody>();
             rb.useGravity = false;
             rb.angularVelocity = currentStair.Body.transform.InverseTransformVector(Vector3.back) * 10f;
             // Gravity is off, so the speed gained in one step stays constant: 230 × 0.02 = 4.6
             // units/s at the default step.
-            rb.AddForce(Vector3.down * 230f, ForceMode.Acceleration); ;
+            rb.AddForce(Vector3.down * 230f, ForceMode.Acceleration);
         }
     }
     public bool IsToFreezeStairBody()

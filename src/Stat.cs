@@ -407,47 +407,47 @@ public class Stat : MonoBehaviour
 	/// </summary>
 	public static TimeSpan GetTotalTimeClassicMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_CLASSIC_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_CLASSIC_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeReverseMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_REVERSE_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_REVERSE_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeFlatMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_FLAT_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_FLAT_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeVanishMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_VANISH_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_VANISH_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeSlashMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_SLASH_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_SLASH_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeOneChanceMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_ONE_CHANCE_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_ONE_CHANCE_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeFlipMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_FLIP_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_FLIP_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeSpikeMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_SPIKE_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_SPIKE_MODE));
 	}
 
 	public static TimeSpan GetTotalTimeMultipleMode ()
 	{
-		return TimeSpan.FromSeconds ((PlayerPrefs.GetInt (TIME_SPENT_MULTIPLE_MODE)));
+		return TimeSpan.FromSeconds (PlayerPrefs.GetInt (TIME_SPENT_MULTIPLE_MODE));
 	}
 
 	public static string GetTotalGamePlayedClassicMode ()
