@@ -75,9 +75,9 @@ public class AdExpert : MonoBehaviour {
     /// </summary>
     void OnWatchedEntireVideo(bool isFinished, VideoType CURRENT_TYPE){
         if (CURRENT_TYPE == VideoType.INCENTIVE_BONUS) {
-            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 0)
+            if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == (int)Navigation.LEVEL.GAMEPLAY)
                 IncentiveService.Instance.DoCelebration ();
-            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == 6)
+            else if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex == (int)Navigation.LEVEL.FORTUNE_WHEEL)
                 IncentiveWheelPage.Instance.DoCelebration ();
         }
     }

@@ -89,7 +89,7 @@ public class Navigation : MonoBehaviour
                 Manage.Instance.CancleTutorial();
             }
 
-            else if (Settings.isSetting == true && SceneManager.GetActiveScene().buildIndex == 0)
+            else if (Settings.isSetting == true && SceneManager.GetActiveScene().buildIndex == (int)LEVEL.GAMEPLAY)
             { 
                 print("IS SETTING");
                 Settings.Instance.CloseSetting();
@@ -108,7 +108,7 @@ public class Navigation : MonoBehaviour
     {
         // Scene 0 is the gameplay scene; Back there asks to exit, and from any other scene it
         // returns to scene 0.
-        if (SceneManager.GetActiveScene().buildIndex == 0)
+        if (SceneManager.GetActiveScene().buildIndex == (int)LEVEL.GAMEPLAY)
         { 
             Notification.Notify.OpenPopUp(Messages.exit, Messages.exit_game, Notification.TYPE.EXIT);
         }

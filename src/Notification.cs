@@ -313,7 +313,7 @@ public class Notification : MonoBehaviour
                     {
                         AnalyticsService.Report("Expert_Revival_Took_By_Coin");
                         // Deducts 25 units of the "vc" currency before reviving.
-                        IStore.Take("vc", 25);
+                        IStore.Take("vc", AdExpert.MINIMUM_CURRENCY_FOR_REVIVAL);
                         Manage.Instance.DoRevive();
                         isClicked = false; 
                     });
@@ -409,7 +409,7 @@ public class Notification : MonoBehaviour
 
         if (GameModeManager.GAME_MODE == "one_chance")
         {
-            if (SceneManager.GetActiveScene().buildIndex != 0)
+            if (SceneManager.GetActiveScene().buildIndex != (int)Navigation.LEVEL.GAMEPLAY)
             {
                 // The overshoot zoom is only played if the popup was marked open, but the waits
                 // always happen.

@@ -412,7 +412,7 @@ public class PurchaseManager : MonoBehaviour {
         } else {
 
             // Every locked item costs a flat 100 of the "vc" currency regardless of the item.
-            if (IStore.GetBalance("vc") >= 100) {
+            if (IStore.GetBalance("vc") >= IStoreEvents.LOOK_PRICE) {
 
                 IStore.Buy(info.gameObject.name);
                 Unlock(info);

@@ -16,7 +16,7 @@ public class SceneReporter : MonoBehaviour {
     void Report(){
         // Build index 0 is never reported. Names are trimmed of end spaces and prefixed with
         // Scene_.
-        if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != 0){
+        if(UnityEngine.SceneManagement.SceneManager.GetActiveScene().buildIndex != (int)Navigation.LEVEL.GAMEPLAY){
 			char[] delim = new char[]{ ' ' };
             string name = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
             name = "Scene_" + name.Trim(delim);

@@ -61,7 +61,7 @@ public class Settings : MonoBehaviour {
     public void CloseSetting () {
         // Acts only in build index 0 while open, so the callback only receives false here and
         // re-activates ContextMenu.Instance.settings.
-        if (SceneManager.GetActiveScene ().buildIndex == 0 && isSetting) {
+        if (SceneManager.GetActiveScene ().buildIndex == (int)Navigation.LEVEL.GAMEPLAY && isSetting) {
             Instance.ToggleSettings ((isSettingClose) => {
                 if (isSettingClose) {
                     ContextMenu.Instance.settings.SetActive (false);

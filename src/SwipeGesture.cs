@@ -60,7 +60,7 @@ public class SwipeGesture : MonoBehaviour {
             float dotProductX = Vector2.Dot (swipeVector, mXAxis);
             // Angle from +X in degrees. Swipe (100, 30) over 0.1 s: length about 104, speed about
             // 1044, angle about 17, so right.
-            dotProductX = Mathf.Acos (dotProductX) * 57.29578f;
+            dotProductX = Mathf.Acos (dotProductX) * Mathf.Rad2Deg;
 
             // Under 45 degrees is right, over 135 is left; the rest is tested against +Y, where
             // screen y grows upward.
@@ -70,7 +70,7 @@ public class SwipeGesture : MonoBehaviour {
                 OnSwipe ("left", new Vector3 (0, 0, 90), new Vector3 (0, 0, 90));
             } else {
                 float dotProductY = Vector2.Dot (swipeVector, mYAxis);
-                dotProductY = Mathf.Acos (dotProductY) * 57.29578f;
+                dotProductY = Mathf.Acos (dotProductY) * Mathf.Rad2Deg;
                 // An exact 45-degree diagonal passes no test and raises nothing.
                 if (dotProductY < angleRange) {
                     OnSwipe ("up", new Vector3(90, 0,0), new Vector3 (0, 0, 0));
