@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rounds of the nine modes, the tutorial, pause, rubies and the featured ad (J2-J14, J30),
+/// The rounds of the nine modes, the tutorial, pause, rubies and the featured ad,
 /// and the rules they rest on: Difficulty's tables, a step trimmed, snapped or dropped, flip's
 /// angle bands, spikes by the gem rule, the tutorial's tap window and GamePlay's own rules.
 /// </summary>

@@ -232,7 +232,7 @@ public class RuleTests
 }
 
 /// <summary>
-/// J32: the helpers offered to callers, each doing the main thing its comments say.
+/// The helpers offered to callers, each doing the main thing its comments say.
 /// </summary>
 public class HelperTests
 {
