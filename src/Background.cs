@@ -92,12 +92,12 @@ public class Background : MonoBehaviour
         }
     }
 
-    void ChangeBackground (Image i1, Image i2, Sprite bg)
+    void ChangeBackground (Image outgoing, Image incoming, Sprite bg)
     {
         // The sprite is set on the incoming image before fading, so it never shows the old sprite
         // at full alpha.
-        i2.sprite = bg;
-        i1.CrossFadeAlpha (0, changingDuration, false);
-        i2.CrossFadeAlpha (1, changingDuration, false);
+        incoming.sprite = bg;
+        outgoing.CrossFadeAlpha (0, changingDuration, false);
+        incoming.CrossFadeAlpha (1, changingDuration, false);
     }
 }

@@ -42,10 +42,10 @@ public class Ball : MonoBehaviour
             {
                 // In flip mode a hit counts as the stair top only when the hit normal equals the
                 // stair's up vector, both in world space.
-                Vector3 hitNormal = hit.collider.gameObject.transform.up;
-                Vector3 normal = hit.normal;
+                Vector3 stairUp = hit.collider.gameObject.transform.up;
+                Vector3 hitNormal = hit.normal;
 
-                if(normal==hitNormal)
+                if(hitNormal==stairUp)
                 {
                     if(!isFallen)
                     {

@@ -67,10 +67,10 @@ public class NativeActivity : MonoBehaviour
     {
         // A new Java class handle is created and released on every call; this only works on an
         // Android device where the plugin is present.
-        AndroidJavaClass uiPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+".Permission");
-        using (uiPlugin)
+        AndroidJavaClass permissionPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+".Permission");
+        using (permissionPlugin)
         {
-            return uiPlugin.CallStatic<bool>("hasPermission", GetPermissionString(permission));
+            return permissionPlugin.CallStatic<bool>("hasPermission", GetPermissionString(permission));
         }
     }
 
@@ -81,10 +81,10 @@ public class NativeActivity : MonoBehaviour
      */
     public static void RequestPermission(AndroidPermission permission)
     {
-        AndroidJavaClass uiPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+ ".Permission");
-        using (uiPlugin)
+        AndroidJavaClass permissionPlugin = new AndroidJavaClass( UNITY_PACKAGE_NAME+ ".Permission");
+        using (permissionPlugin)
         {
-            uiPlugin.CallStatic("requestPermission", GetPermissionString(permission));
+            permissionPlugin.CallStatic("requestPermission", GetPermissionString(permission));
         }
     }
 

@@ -59,7 +59,7 @@ public class Notification : MonoBehaviour
         StartCoroutine(this.HidingProgressBar());
     }
 
-    public void OpenPopUp(string title, string description, TYPE T)
+    public void OpenPopUp(string title, string description, TYPE type)
     {
         // Set before the animation so the back key can close the popup while it is still opening.
         isOpened = true;
@@ -71,7 +71,7 @@ public class Notification : MonoBehaviour
 
         // Each type shows its own set of buttons and one icon; buttons 0 and 1 form a two-choice
         // row, 2 is a single confirm, 3 is used only by WOW.
-        switch (T)
+        switch (type)
         {
             case TYPE.SUCCESS:
                 buttons[0].SetActive(false); 
